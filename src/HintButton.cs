@@ -1,0 +1,89 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HintButton : MonoBehaviour {
+
+	[SerializeField]
+	private Image hintImage;
+	[SerializeField]
+	private Image light;
+	[SerializeField]
+	private Image freeHint;
+	[SerializeField]
+	private Text freeHintText;
+	[SerializeField]
+	private Image videoImage;
+
+	private Sequence seq;
+	private int lastFreeHintCount;
+
+	// Use this for initialization
+	void Start () {
+		light.gameObject.SetActive (false);
+	}
+
+	void Update() {
+		// Polled every frame, so the badge follows count changes made elsewhere.
+		int freeHintCount = UserStrategy.GetFreeHint ();
+		// A drop from 1 to 0 changes nothing here, and lastFreeHintCount stays 1. The badge keeps
+		// showing 1 until the count rises again.
+		if (lastFreeHintCount == 1 && freeHintCount == 0) {
+			return;
+		}
+		lastFreeHintCount = freeHintCount;
+		if (freeHintCount > 0) {
+			freeHint.gameObject.SetActive (true);
+			freeHintText.text = freeHintCount.ToString ();
+			videoImage.gameObject.SetActive (false);
+		} else {
+			freeHint.gameObject.SetActive (false);
+			videoImage.gameObject.SetActive (true);
+		}
+	}
+
+	public void PlayAnim()
+	{
+		// A running loop is kept, so repeat calls never stack a second sequence.
+		if (seq != null) {
+			return;
+		}
+		light.gameObject.SetActive (true);
+		light.SetAlpha (0);
+		// The light blinks twice: 0.6 in, 0.5 hold, 0.6 out, 0.2 gap, then again, 3.6 s in all.
+		var ls = DOTween.Sequence ();
+		ls.Append (light.DOFade (1f, 0.6f));
+		ls.AppendInterval (0.5f);
+		ls.Append (light.DOFade (0, 0.6f));
+		ls.AppendInterval (0.2f);
+		ls.Append (light.DOFade (1f, 0.6f));
+		ls.AppendInterval (0.5f);
+		ls.Append (light.DOFade (0, 0.6f));
+		// Wobble with shrinking angles 30, -24, 18, -12, 0, taking 0.5 s.
+		var rs = DOTween.Sequence ();
+		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 30), 0.1f));
+		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, -24), 0.1f));
+		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 18), 0.1f));
+		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, -12), 0.1f));
+		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 0), 0.1f));
+		seq = DOTween.Sequence ();
+		seq.Append (ls);
+		seq.AppendInterval (0.5f);
+		seq.Append (rs);
+		seq.AppendInterval (1f);
+		// Loops until StopAnim kills it. SetUpdate(true) ignores Time.timeScale, so it keeps
+		// pulsing while time is paused.
+		seq.SetLoops (-1);
+		seq.SetUpdate (true);
+	}
+
+	public void StopAnim()
+	{
+		if (seq != null) {
+			seq.Kill ();
+			light.gameObject.SetActive (false);
+			// Clearing seq lets PlayAnim build a new loop.
+			seq = null;
+		}
+	}
+}
