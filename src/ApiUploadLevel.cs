@@ -29,10 +29,25 @@ public class ApiUploadLevel : BaseAPI
 
     public void Request()
     {
+        // A signed-out player's level goes up under the editors' user id.
+        UserInfo userInfo = LoginHelper.GetLoginUserInfo();
+        httpClientBuilder = new HttpClientBuilder()
+            .Path("level/upload")
+            .Param("userId", userInfo == null ? GetUserId() : userInfo.Id)
+            .Method(HttpMethod.Post);
+        OnAsyncPost();
     }
 
+    /// <summary>
+    /// Posts one form: the two pictures read from their files, and the level config as JSON.
+    /// </summary>
     private void OnAsyncPost()
     {
+        httpClientBuilder
+            .File("pic1", pic1Path)
+            .File("pic2", pic2Path)
+            .Field("config", levelConfig.ToString());
+        SendRequest(httpClientBuilder);
     }
 
     public static string XiaoBian()

@@ -9,6 +9,11 @@ public class ApiUserLogin : BaseAPI
 
 	public void Request(UserInfo userInfo)
     {
+        HttpClientBuilder builder = new HttpClientBuilder()
+            .Path("user/login")
+            .Body(ConvertBody(userInfo))
+            .Method(HttpMethod.Post);
+        SendRequest(builder);
     }
 
     /// <summary>

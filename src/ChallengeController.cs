@@ -15,6 +15,7 @@ public enum GameState
 
 public enum ChallengeType
 {
+    FromServer = 0,
     Diminishing = 1,
     Timing,
 }
@@ -350,6 +351,7 @@ public class ChallengeController : BaseController
     private void ShowHint(bool consumedCoins)
     {
         isHintOnGoing = true;
+        HintMagnifier.Zoom(challengeInitItems.answer, Vector2.zero);
     }
 
     private void LogHint(AnswerPosition answerPosition, bool isConsumedCoins)

@@ -142,4 +142,12 @@ public class ConfigController : MonoBehaviour
         }
         return 0;
     }
+
+    /// <summary>
+    /// The coins a hint costs, as the game screen shows it next to the hint button.
+    /// </summary>
+    public static int GetHintCoin()
+    {
+        return UserStrategy.hintCoinPrice;
+    }
 }

@@ -253,3 +253,34 @@ public class Dialog : MonoBehaviour
     }
     #endregion
 }
+
+/// <summary>
+/// Opens dialogs by name: the prefab at Resources path Dialogs/&lt;name&gt; is cloned into the scene
+/// and shown.
+/// </summary>
+public static class DialogUtil
+{
+    public static Dialog ShowDialog(string name)
+    {
+        Dialog dialog = CreateDialog(name);
+        dialog.Show();
+        return dialog;
+    }
+
+    /// <summary>
+    /// The context is set before Show, so Show can read it; the dialog must be a Dialog&lt;T&gt;.
+    /// </summary>
+    public static Dialog ShowDialogWithContext<T>(string name, T context)
+    {
+        Dialog dialog = CreateDialog(name);
+        ((Dialog<T>)dialog).SetContext(context);
+        dialog.Show();
+        return dialog;
+    }
+
+    private static Dialog CreateDialog(string name)
+    {
+        Dialog prefab = Resources.Load<Dialog>("Dialogs/" + name);
+        return UnityEngine.Object.Instantiate(prefab);
+    }
+}

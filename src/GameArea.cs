@@ -66,8 +66,8 @@ public class GameArea : MonoBehaviour
         // between them.
         var rand = UnityEngine.Random.Range(0, 65536);
 
-        upArea.SetAnswers(log_level_id: gameSession.RawLevel.Id, answers: gameSession.Answers, rand: rand, isAnother: false);
-        downArea.SetAnswers(log_level_id: gameSession.RawLevel.Id, answers: gameSession.Answers, rand: rand, isAnother: true);
+        upArea.SetAnswers(levelId: gameSession.RawLevel.Id, answers: gameSession.Answers, random: rand, isDown: false);
+        downArea.SetAnswers(levelId: gameSession.RawLevel.Id, answers: gameSession.Answers, random: rand, isDown: true);
 
         // Copy of the answers. Guide targets are removed from it as they are matched, and Answers
         // itself is left unchanged.

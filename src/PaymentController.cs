@@ -1,5 +1,5 @@
 using UnityEngine;
-using Reg;
+using static Reg;
 
 /// <summary>
 /// Starts platform purchases behind a loading dialog and dispatches the result events.

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+public class ChallengeTimeOutDialogContext : DialogContext
+{
+    public int Chapter { get; private set; }
+    public bool PlayHintOnFail { get; set; }
+    public ChallengeScore ChallengeScore { get; set; }
+    /// <summary>
+    /// Grants the run's reward, with the hearts flying from the given world position.
+    /// </summary>
+    public Action<Vector3> RewardCallBack { get; set; }
+    public bool CanRevive { get; set; }
+
+    public ChallengeTimeOutDialogContext(int chapter)
+    {
+        Chapter = chapter;
+    }
+}

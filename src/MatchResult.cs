@@ -1,0 +1,9 @@
+/// <summary>
+/// What a tap on a picture hit: a new difference, one already found, or nothing.
+/// </summary>
+public enum MatchResult
+{
+    Wrong,
+    Correct,
+    AlreadyMatched
+}

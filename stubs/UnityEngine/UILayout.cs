@@ -1,0 +1,161 @@
+// Stand-in for the Unity engine (UnityEngine.UI): scrolling, layout groups, masks and the canvas scaler; the grid places its children once a frame.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2>
+        {
+        }
+
+        public RectTransform content;
+        public RectTransform viewport;
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+
+        private Vector2 prevPosition;
+        private Vector2 prevSize;
+
+        public Vector2 normalizedPosition
+        {
+            get
+            {
+                RectTransform view = viewport != null ? viewport : transform as RectTransform;
+                Vector2 hidden = content.rect.size - view.rect.size;
+                float x = hidden.x > 0 ? -content.anchoredPosition.x / hidden.x : 0f;
+                float y = hidden.y > 0 ? 1f - content.anchoredPosition.y / hidden.y : 0f;
+                return new Vector2(x, y);
+            }
+        }
+
+        // As in Unity, a move of the content (by code or a tween) raises onValueChanged at the end of the frame.
+        private void LateUpdate()
+        {
+            if (content == null)
+            {
+                return;
+            }
+            Vector2 position = content.anchoredPosition;
+            Vector2 size = content.rect.size;
+            if (position != prevPosition || size != prevSize)
+            {
+                prevPosition = position;
+                prevSize = size;
+                onValueChanged.Invoke(normalizedPosition);
+            }
+        }
+    }
+
+    public abstract class LayoutGroup : UIBehaviour
+    {
+    }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public enum Constraint
+        {
+            Flexible = 0,
+            FixedColumnCount = 1,
+            FixedRowCount = 2
+        }
+
+        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+        public Vector2 spacing { get; set; } = Vector2.zero;
+        public Constraint constraint { get; set; } = Constraint.Flexible;
+        public int constraintCount { get; set; } = 2;
+
+        // Places the active children row by row from the top left corner, each cell sized cellSize.
+        private void LateUpdate()
+        {
+            var parent = transform as RectTransform;
+            var cells = new System.Collections.Generic.List<RectTransform>();
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                var child = transform.GetChild(i);
+                if (child.gameObject.activeSelf)
+                {
+                    cells.Add(child as RectTransform);
+                }
+            }
+            if (cells.Count == 0)
+            {
+                return;
+            }
+
+            int columns;
+            if (constraint == Constraint.FixedColumnCount)
+            {
+                columns = constraintCount;
+            }
+            else if (constraint == Constraint.FixedRowCount)
+            {
+                columns = Mathf.CeilToInt(cells.Count / (float)constraintCount);
+            }
+            else
+            {
+                columns = Mathf.FloorToInt((parent.rect.width + spacing.x + 0.001f) / (cellSize.x + spacing.x));
+            }
+            columns = Mathf.Max(1, columns);
+
+            // Positions are local to the parent's pivot, starting at its top left corner.
+            Rect area = parent.rect;
+            for (int i = 0; i < cells.Count; i++)
+            {
+                int column = i % columns;
+                int row = i / columns;
+                RectTransform cell = cells[i];
+                cell.anchorMin = new Vector2(0f, 1f);
+                cell.anchorMax = new Vector2(0f, 1f);
+                cell.sizeDelta = cellSize;
+                cell.anchoredPosition = new Vector2(
+                    area.xMin + column * (cellSize.x + spacing.x) + cellSize.x * cell.pivot.x,
+                    area.yMax - row * (cellSize.y + spacing.y) - cellSize.y * (1f - cell.pivot.y));
+            }
+        }
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    public class ContentSizeFitter : UIBehaviour
+    {
+    }
+
+    public class LayoutElement : UIBehaviour
+    {
+    }
+
+    public static class LayoutRebuilder
+    {
+        // Layout is applied once a frame; an immediate rebuild has nothing more to do.
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
+        {
+        }
+    }
+
+    public class Mask : UIBehaviour
+    {
+    }
+
+    public class RectMask2D : UIBehaviour
+    {
+    }
+
+    public class CanvasScaler : UIBehaviour
+    {
+        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+        public float matchWidthOrHeight { get; set; }
+    }
+}
