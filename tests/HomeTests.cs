@@ -9,4 +9,11 @@ public class HomeTests : GameTest
         Run("back", "back");
         Assert.Contains("QuitDialog", Screen);
     }
+
+    [Fact]
+    public void SecondTestStartsFresh()
+    {
+        Assert.Contains("RewardDialog", Screen);
+        Assert.Equal(0, Value("WalletManager.Instance.Coins"));
+    }
 }

@@ -63,8 +63,19 @@ namespace UnityEngine
 
         // ---- the frame ----
 
+        // Web requests still on their way; a frame waits for them, so a request takes about one frame of game time.
+        internal static readonly List<System.Threading.Tasks.Task> InFlight = new List<System.Threading.Tasks.Task>();
+
         public static void Step()
         {
+            try
+            {
+                System.Threading.Tasks.Task.WaitAll(InFlight.ToArray(), TimeSpan.FromSeconds(10));
+            }
+            catch (AggregateException)
+            {
+            }
+            InFlight.Clear();
             RunPendingLoads();
             Time.Advance(FrameSeconds);
             Input.BeginFrame();

@@ -99,7 +99,7 @@ namespace UnityEngine.Networking
         // Starts the request in the background; the returned operation is done when the response has arrived.
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            Task.Run(Send);
+            EngineHost.InFlight.Add(Task.Run(Send));
             return new UnityWebRequestAsyncOperation(this);
         }
 
