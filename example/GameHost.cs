@@ -110,10 +110,12 @@ public class GameHost
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
         var type = typeof(HomeController).Assembly.GetTypes().First(t => t.Name == typeName);
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-            .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            .First(m => m.Name == methodName && m.GetParameters().Length >= args.Length
+                && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
         object self = method.IsStatic ? null : FindComponent(typeName);
         var values = method.GetParameters()
-            .Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
+            .Select((p, i) => i >= args.Length ? p.DefaultValue
+                : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
                 : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         method.Invoke(self, values);
     }

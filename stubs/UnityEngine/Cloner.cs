@@ -173,6 +173,13 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
+            if (value is Delegate call)
+            {
+                // A listener on an object of the tree calls that object's copy.
+                result = call.Target != null && map.TryGetValue(call.Target, out object target)
+                    ? Delegate.CreateDelegate(call.GetType(), target, call.Method) : call;
+                return true;
+            }
             bool serializable = Attribute.IsDefined(type, typeof(SerializableAttribute)) && !(type.Namespace ?? "").StartsWith("System");
             if (!serializable || value is Delegate || depth >= 10)
             {

@@ -12,7 +12,9 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        private readonly List<Delegate> listeners = new List<Delegate>();
+        // Serialized, so listeners wired on a prefab (as the inspector would) go with its copies.
+        [SerializeField]
+        private List<Delegate> listeners = new List<Delegate>();
 
         protected void AddCall(Delegate call)
         {
