@@ -47,7 +47,12 @@ public static class SceneTable
             GameObject story = EngineHost.Build(typeof(StoryAssetsManager), "StoryAssetsManager", true);
             story.GetComponent<StoryAssetsManager>().storyCovers = new[] { new Texture2D(2, 2), new Texture2D(2, 2) };
             GameObject loader = EngineHost.Build(typeof(DontDestroyLoader), "DontDestroyLoader", true);
-            loader.GetComponent<DontDestroyLoader>().prefabs = new[] { story };
+            // Its other prefab is the tip bar of short messages; a tip is a text on a canvas group.
+            GameObject tips = EngineHost.Build(typeof(TipController), "TipController", true);
+            GameObject tip = EngineHost.Build(typeof(CanvasGroup), "tip", true);
+            EngineHost.Build(typeof(UnityEngine.UI.Text), "tipText", true).transform.SetParent(tip.transform, false);
+            tips.GetComponent<TipController>().tipPrefab = tip;
+            loader.GetComponent<DontDestroyLoader>().prefabs = new[] { story, tips };
             UnityEngine.Object.Instantiate(loader);
 
             // The buttons are wired as the scene wires them; the coin and heart buttons carry the
@@ -102,11 +107,13 @@ public static class SceneTable
         Dialog(typeof(NotificationGuideGiftDialog));
         Dialog(typeof(InHouseAdDialog));
 
-        // The hearts panel holds the refill countdown text.
+        // The hearts panel holds the refill countdown text and the refill button.
         Prefab("Dialogs/EnergyDialog", typeof(EnergyDialog), go =>
         {
+            EnergyDialog energy = go.GetComponent<EnergyDialog>();
             GameObject countDown = EngineHost.Build(typeof(EnergyCountDown), "countDown", true);
-            countDown.transform.SetParent(go.GetComponent<EnergyDialog>().panel.transform, false);
+            countDown.transform.SetParent(energy.panel.transform, false);
+            energy.refillButton.onClick.AddListener(energy.OnRefillClicked);
         });
 
         // Five star buttons in the stars row, and the star's two looks: empty and picked.
@@ -121,6 +128,14 @@ public static class SceneTable
                 rateUs.stars[i] = star.GetComponent<UnityEngine.UI.Button>();
             }
             rateUs.sprites = new[] { Resources.Load<Sprite>("Dialogs/RateUs/star_empty"), Resources.Load<Sprite>("Dialogs/RateUs/star_full") };
+            // Submit sits in the under-five panel; the five-star panel, hidden until five stars are
+            // picked, holds the store rating button.
+            rateUs.submit.transform.SetParent(rateUs.fourPanel.transform, false);
+            rateUs.fivePanel.SetActive(false);
+            GameObject rate = EngineHost.Build(typeof(UnityEngine.UI.Button), "rate", true);
+            rate.transform.SetParent(rateUs.fivePanel.transform, false);
+            rate.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(rateUs.RateUsFiveStar);
+            rateUs.close.onClick.AddListener(rateUs.OnCloseClick);
         });
 
         Prefab("Dialogs/AddCoinsAnimation", typeof(AddCoinsAnimation));
@@ -245,7 +260,17 @@ public static class SceneTable
         Answer(49, 1);
 
         Dialog(typeof(NewModeReminderDialog));
-        Dialog(typeof(NewModeResultDialog));
+        // The result's buttons: retry after a win or a fail, next, the answer, and give up.
+        Prefab("Dialogs/NewModeResultDialog", typeof(NewModeResultDialog), go =>
+        {
+            var result = go.GetComponent<NewModeResultDialog>();
+            result.topRetryBtn.onClick.AddListener(result.OnTopRetryBtnClicked);
+            result.retryBtn.onClick.AddListener(result.OnRertyBtnClicked);
+            result.largeRetryBtn.onClick.AddListener(result.OnRertyBtnClicked);
+            result.continueBtn.onClick.AddListener(result.OnContinueClicked);
+            result.answerBtn.onClick.AddListener(result.OnAnswerClick);
+            result.cancleBtn.onClick.AddListener(result.OnGiveupBtnClicked);
+        });
         Dialog(typeof(NewModeAnswerDialog));
     }
 
@@ -291,13 +316,7 @@ public static class SceneTable
 
             var photoTopBar = Get<BaseFeedTopBar>(main, "photoTopBar");
             photoTopBar.transform.SetParent(photoPage, false);
-            Button(photoTopBar.transform, "profileBtn", () =>
-            {
-                if (photoTopBar.CheckIsLogin())
-                {
-                    photoTopBar.jumpCallBack();
-                }
-            });
+            Button(photoTopBar.transform, "profileBtn", photoTopBar.OnProfileClick);
             Button(photoTopBar.transform, "refreshBtn", photoList.OnRefreshClick);
             Button(photoPage, "challengeBtn", main.OnChallengeClick);
             Button(main.transform, "backBtn", main.OnBackClicked);
@@ -343,7 +362,13 @@ public static class SceneTable
         Dialog(typeof(SeekLevelDialog));
         Dialog(typeof(SearchFailureDialog));
         Dialog(typeof(AffirmSendDialog));
-        Dialog(typeof(UploadResultDialog));
+        // The upload result's share and retry buttons.
+        Prefab("Dialogs/UploadResultDialog", typeof(UploadResultDialog), go =>
+        {
+            var result = go.GetComponent<UploadResultDialog>();
+            result.btnShare.onClick.AddListener(result.OnShareClick);
+            result.btnRetry.onClick.AddListener(result.OnRetryClick);
+        });
         Dialog(typeof(CutPicDialog));
         Dialog(typeof(PicSelectDialog));
         Dialog(typeof(ErrorMsgDialog));

@@ -65,6 +65,17 @@ public class BaseFeedTopBar : MonoBehaviour
         return true;
     }
 
+    /// <summary>
+    /// The profile button: signs in first; once signed in it opens the user page.
+    /// </summary>
+    public void OnProfileClick()
+    {
+        if (CheckIsLogin() && jumpCallBack != null)
+        {
+            jumpCallBack();
+        }
+    }
+
     public void OnLoginSuccess(string data)
     {
         JSONNode json = JSON.Parse(data);

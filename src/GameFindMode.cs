@@ -143,21 +143,15 @@ public class GameFindMode : GameBaseMode {
         return new NewModeAnswerPosition(worldPosition, index);
     }
 
-    /// <summary>
-    /// This hides the base method instead of overriding it, so calls made through a GameBaseMode
-    /// reference reach the base version.
-    /// </summary>
-    public void HideHint()
+    public override void HideHint()
     {
         pictureArea.HideHintMagnifier();
     }
 
-    /// <summary>
-    /// This hides rather than overrides, so calls made through a GameBaseMode reference only toggle
-    /// the countdown flags.
-    /// </summary>
-    public void BlockClick(bool isBlock)
+    public override void BlockClick(bool isBlock)
     {
+        // The base call keeps the countdown paused while clicks are blocked.
+        base.BlockClick(isBlock);
         pictureArea.BlockClick(isBlock);
     }
 

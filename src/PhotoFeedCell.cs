@@ -83,10 +83,8 @@ public class PhotoFeedCell : MonoBehaviour {
     /// </summary>
     public void OnLikeClick()
     {
-        // Liking already uploads the like, so this path calls SaveLikesAndUpload twice.
         Liking();
         likeText.text = string.Format("{0} LIKES", feedModel.LikeCount + 1);
-        UserFav.Instance.SaveLikesAndUpload(feedModel.LevelID, gameObject);
     }
 
     public void Liking()

@@ -11,7 +11,7 @@ public static class Reg
     public static bool isUnlimitedEnergyNotifyHandled;
     public static bool isClueNotifyHandled;
 
-    public static bool isNewModePlayFirstFail;
+    public static bool isNewModePlayFirstFail = true;
 
     public static EventDispatcher EventDispatcher = new EventDispatcher();
 }

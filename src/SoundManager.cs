@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Plays the game's sounds and music through two AudioSources on an object kept across scenes.
 /// Sounds are skipped while isQuiet is set; isQuiet starts from the saved sound setting. Music is
-/// one track at a time: home or level music.
+/// one track at a time: home or level music, the first one a scene asks for.
 /// </summary>
 public static class SoundManager
 {
@@ -13,6 +14,7 @@ public static class SoundManager
     private static AudioSource musicSource;
     private static AudioClip homeMusic;
     private static AudioClip levelMusic;
+    private static string musicScene;
 
     public static void ClickSound()
     {
@@ -83,15 +85,18 @@ public static class SoundManager
     }
 
     /// <summary>
-    /// A track that is already playing goes on; another track takes its place.
+    /// A track that is already playing goes on, and so does any track started in the same scene
+    /// (the settings dialog asks for both tracks); a new scene's track takes the place of another.
     /// </summary>
     private static void PlayMusic(AudioClip clip)
     {
         Setup();
-        if (musicSource.clip == clip && musicSource.isPlaying)
+        string scene = SceneManager.GetActiveScene().name;
+        if (musicSource.isPlaying && (musicSource.clip == clip || musicScene == scene))
         {
             return;
         }
+        musicScene = scene;
         musicSource.clip = clip;
         musicSource.Play();
     }

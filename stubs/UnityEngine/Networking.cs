@@ -113,6 +113,11 @@ namespace UnityEngine.Networking
                     Finish(200, await File.ReadAllBytesAsync(uri.LocalPath));
                     return;
                 }
+                if (!uri.IsLoopback)
+                {
+                    // The phone here reaches no network beyond this machine.
+                    throw new HttpRequestException("Cannot resolve destination host");
+                }
                 using (var message = new HttpRequestMessage(new HttpMethod(method), uri))
                 using (var cancel = timeout > 0 ? new CancellationTokenSource(TimeSpan.FromSeconds(timeout)) : new CancellationTokenSource())
                 {
