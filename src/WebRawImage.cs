@@ -18,15 +18,19 @@ public class WebRawImage : RawImage
         {
             return;
         }
-        StartCoroutine(LoadTexture(url));
+        StartCoroutine(LoadTexture(url, this, () => this.url, loaded => texture = loaded));
     }
 
-    private IEnumerator LoadTexture(string url)
+    /// <summary>
+    /// Downloads the URL's picture and hands it to show, unless it failed or the owner has been given
+    /// another URL meanwhile (a cell reused for another level keeps only the latest URL's picture).
+    /// </summary>
+    public static IEnumerator LoadTexture(string url, MonoBehaviour owner, System.Func<string> latestUrl, System.Action<Texture> show)
     {
         LevelResConfig config = new LevelResConfig { Pictures = new List<string> { url } };
         bool done = false;
         bool failed = false;
-        LoadAssetManager.Instance.RequestPicAsset(config, this, 0, () => done = true, () => failed = true);
+        LoadAssetManager.Instance.RequestPicAsset(config, owner, 0, () => done = true, () => failed = true);
         // The manager reports a download before it stores the texture, so the texture is read
         // from the next frame on.
         while (!done && !failed)
@@ -34,10 +38,9 @@ public class WebRawImage : RawImage
             yield return null;
         }
         yield return null;
-        // A cell reused for another level keeps only the latest URL's picture.
-        if (!failed && config.Textures[0] != null && url == this.url)
+        if (!failed && config.Textures[0] != null && url == latestUrl())
         {
-            texture = config.Textures[0];
+            show(config.Textures[0]);
         }
     }
 }

@@ -57,6 +57,23 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>Runs the commands and returns what the game printed meanwhile (the platform stand-ins' lines).</summary>
+    protected string Output(params string[] commands)
+    {
+        var old = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Run(commands);
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return output.ToString();
+    }
+
     /// <summary>Reads a value by a path such as "WalletManager.Instance.Coins" or "LevelManager.Instance.GetDisplayLevel()".</summary>
     protected object Value(string path)
     {

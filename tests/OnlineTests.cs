@@ -39,18 +39,7 @@ public class OnlineTests : GameTest
     /// <summary>What the game hands to the platform's share while the commands run.</summary>
     string Shared(params string[] commands)
     {
-        var console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Run(commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return string.Join("\n", output.ToString().Split('\n').Where(l => l.StartsWith("[native] share:")));
+        return string.Join("\n", Output(commands).Split('\n').Where(l => l.StartsWith("[native] share:")));
     }
 
     [Fact]

@@ -5,23 +5,6 @@ using Xunit;
 
 public class WalletTests : GameTest
 {
-    /// <summary>Runs the commands and returns what the game printed meanwhile (the platform stand-ins' lines).</summary>
-    string Output(params string[] commands)
-    {
-        var old = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Run(commands);
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return output.ToString();
-    }
-
     int Coins => (int)Value("WalletManager.Instance.Coins");
 
     /// <summary>Plays a level until its time runs out; back on the time-out offer (shown when coins or a video can buy time) leads to the failure dialog.</summary>
