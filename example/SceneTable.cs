@@ -101,7 +101,14 @@ public static class SceneTable
         Dialog(typeof(ShopDialog));
         Dialog(typeof(GetCoinsDialog));
         Dialog(typeof(GiftRemindDialog));
-        Dialog(typeof(SpinRewardDialog));
+        // The wheel's spin, spin-again (a video) and close buttons.
+        Prefab("Dialogs/SpinRewardDialog", typeof(SpinRewardDialog), go =>
+        {
+            SpinRewardDialog spin = go.GetComponent<SpinRewardDialog>();
+            spin.spinButton.onClick.AddListener(spin.OnSpinClicked);
+            spin.spinAgainButton.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(spin.OnSpinAgainClicked);
+            spin.closeButton.onClick.AddListener(spin.OnCloseClicked);
+        });
         Dialog(typeof(FeedbackDialog));
         Dialog(typeof(PreferDialog));
         Dialog(typeof(NotificationGuideGiftDialog));

@@ -40,11 +40,6 @@ public class CaseInfoDialog : Dialog<CaseInfoDialogContext>
         descriptionText.text = chapterInfo.Description;
     }
 
-    public void OnCloseClick()
-    {
-        Close();
-    }
-
     public override void Close()
     {
         base.Close(() =>

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class ChallengeTimeOutDialogContext : DialogContext
 {
-    public int Chapter { get; private set; }
     public bool PlayHintOnFail { get; set; }
     public ChallengeScore ChallengeScore { get; set; }
     /// <summary>
@@ -14,6 +13,5 @@ public class ChallengeTimeOutDialogContext : DialogContext
 
     public ChallengeTimeOutDialogContext(int chapter)
     {
-        Chapter = chapter;
     }
 }

@@ -47,9 +47,4 @@ public class EnergyDialog : Dialog
             DialogUtil.ShowDialog(nameof(ShopDialog));
         }
     }
-
-    public void OnCloseClicked()
-    {
-        Close();
-    }
 }

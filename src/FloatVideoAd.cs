@@ -29,10 +29,4 @@ public class FloatVideoAd : MonoBehaviour
         gameObject.SetActive(true);
         PlatformUtils.ReportEvent("float_video_ad", "show", string.Empty);
     }
-
-    public void OnClick()
-    {
-        PlatformUtils.ReportEvent("float_video_ad", "click", string.Empty);
-        Destroy(gameObject);
-    }
 }

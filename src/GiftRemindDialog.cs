@@ -19,9 +19,4 @@ public class GiftRemindDialog : Dialog<GiftRemindDialogContext>
             messageText.text = string.Format("+{0} lives!", dialogContext.Amount);
         }
     }
-
-    public void OnOkClicked()
-    {
-        Close();
-    }
 }

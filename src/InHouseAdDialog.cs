@@ -13,9 +13,4 @@ public class InHouseAdDialog : Dialog
         dialog.adImage.texture = ad.Texture;
         PlatformUtils.ReportEvent("inhouse_ad", "show", "large");
     }
-
-    public void OnCloseClicked()
-    {
-        Close();
-    }
 }

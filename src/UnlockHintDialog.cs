@@ -33,9 +33,4 @@ public class UnlockHintDialog : Dialog<UnlockHintDialogContext>
             DialogUtil.ShowDialog(DialogConst.GetCoinsDialog);
         }
     }
-
-    public void OnCloseClicked()
-    {
-        Close();
-    }
 }

@@ -39,14 +39,5 @@ namespace NativePlatform
         {
             return owned.Contains(sku);
         }
-
-        /// <summary>
-        /// Forgets what was bought (for tests).
-        /// </summary>
-        public static void Reset()
-        {
-            AnswerPaid = false;
-            owned.Clear();
-        }
     }
 }

@@ -4,13 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-    }
-
     public static class Application
     {
         private static string dataPath;
@@ -34,10 +27,6 @@ namespace UnityEngine
         }
 
         public static string identifier => "com.example.spotthedifferences";
-        public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static int targetFrameRate { get; set; } = 30;
 
         public static void Quit()
         {

@@ -11,7 +11,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
     }
 
@@ -35,11 +34,6 @@ namespace UnityEngine
         {
             return position;
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return position;
-        }
     }
 
     public static class RectTransformUtility
@@ -51,12 +45,6 @@ namespace UnityEngine
             Vector3 scale = rect.lossyScale;
             localPoint = new Vector2((screenPoint.x - origin.x) / scale.x, (screenPoint.y - origin.y) / scale.y);
             return true;
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 localPoint);
-            return rect.rect.Contains(localPoint);
         }
     }
 }

@@ -11,26 +11,10 @@ namespace UnityEngine
         public GameObject gameObject => attachedTo;
         public Transform transform => attachedTo.transform;
 
-        public string tag
-        {
-            get => attachedTo.tag;
-            set => attachedTo.tag = value;
-        }
-
-        public bool CompareTag(string tag) => attachedTo.tag == tag;
-
         public T GetComponent<T>() => attachedTo.GetComponent<T>();
-        public Component GetComponent(System.Type type) => attachedTo.GetComponent(type);
         public Component GetComponent(string type) => attachedTo.GetComponent(type);
         public T[] GetComponents<T>() => attachedTo.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => attachedTo.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => attachedTo.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => attachedTo.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            attachedTo.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component

@@ -49,101 +49,19 @@ namespace UnityEngine
         public abstract bool keepWaiting { get; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float waitUntil = -1f;
-
-        public float waitTime { get; set; }
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        // The wait starts at the first question, and the instruction can be yielded again afterwards.
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (waitUntil < 0f)
-                {
-                    waitUntil = Time.realtimeSinceStartup + waitTime;
-                }
-                if (Time.realtimeSinceStartup + 1e-4f < waitUntil)
-                {
-                    return true;
-                }
-                waitUntil = -1f;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
-        private Action<AsyncOperation> completedHandlers;
         private bool done;
 
         public virtual bool isDone => done;
         public float progress { get; protected internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
-        // A handler added after completion is called at once.
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (isDone)
-                {
-                    value(this);
-                }
-                else
-                {
-                    completedHandlers += value;
-                }
-            }
-            remove
-            {
-                completedHandlers -= value;
-            }
-        }
-
-        // Marks the operation done and raises `completed`.
+        // Marks the operation done.
         protected internal void Complete()
         {
             done = true;
             progress = 1f;
-            Action<AsyncOperation> handlers = completedHandlers;
-            completedHandlers = null;
-            if (handlers != null)
-            {
-                EngineHost.Guard(() => handlers(this));
-            }
         }
     }
 }

@@ -10,14 +10,6 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        private class Invocation
-        {
-            public MonoBehaviour owner;
-            public string methodName;
-            public float dueTime;
-            public float repeatRate;
-        }
-
         private class PendingDestroy
         {
             public Object target;
@@ -42,7 +34,6 @@ namespace UnityEngine
 
         private static readonly List<GameObject> liveObjects = new List<GameObject>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<Invocation> invocations = new List<Invocation>();
         private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
         private static readonly List<PendingLoad> pendingLoads = new List<PendingLoad>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -107,7 +98,6 @@ namespace UnityEngine
                 }
             }
 
-            RunInvokes();
             RunCoroutines(false);
 
             Action<float, float> tick = Tick;
@@ -260,10 +250,6 @@ namespace UnityEngine
                     CallLifecycle(c, "OnDestroy");
                 }
                 c.gameObject.components.Remove(c);
-                if (c is MonoBehaviour mb)
-                {
-                    CancelInvokes(mb, null);
-                }
             }
             else
             {
@@ -287,10 +273,6 @@ namespace UnityEngine
                 if (c.awoken)
                 {
                     CallLifecycle(c, "OnDestroy");
-                }
-                if (c is MonoBehaviour mb)
-                {
-                    CancelInvokes(mb, null);
                 }
             }
             foreach (Transform child in go.transform.children.ToArray())
@@ -524,49 +506,6 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.done);
         }
 
-        // ---- Invoke ----
-
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
-        {
-            invocations.Add(new Invocation { owner = owner, methodName = methodName, dueTime = Time.time + time, repeatRate = repeatRate });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string methodName)
-        {
-            invocations.RemoveAll(i => i.owner == (object)owner && (methodName == null || i.methodName == methodName));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return invocations.Exists(i => i.owner == (object)owner && (methodName == null || i.methodName == methodName));
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (Invocation inv in invocations.ToArray())
-            {
-                if (inv.dueTime > Time.time + 1e-4f || !invocations.Contains(inv))
-                {
-                    continue;
-                }
-                if (inv.repeatRate > 0f)
-                {
-                    inv.dueTime += inv.repeatRate;
-                }
-                else
-                {
-                    invocations.Remove(inv);
-                }
-                MethodInfo m = FindMethod(inv.owner.GetType(), inv.methodName);
-                if (m == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.methodName + " couldn't be called.");
-                    continue;
-                }
-                Call(inv.owner, m, null);
-            }
-        }
-
         // ---- scenes ----
 
         public static void RegisterScene(string name, Action build)
@@ -766,7 +705,6 @@ namespace UnityEngine
             }
             liveObjects.Clear();
             coroutines.Clear();
-            invocations.Clear();
             pendingDestroys.Clear();
             pendingLoads.Clear();
             foreach (Prefab p in prefabs.Values)

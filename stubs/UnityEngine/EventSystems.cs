@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.EventSystems): pointer event data and the pointer handler interfaces; the host delivers the events.
+// Stand-in for the Unity engine (UnityEngine.EventSystems): pointer event data and the pointer click handler interface; the host delivers the events.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
@@ -40,30 +40,5 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 }

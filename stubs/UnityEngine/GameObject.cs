@@ -34,15 +34,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components)
-            : this(name, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -78,8 +69,6 @@ namespace UnityEngine
             activeSelfValue = value;
             EngineHost.Refresh(this);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -178,21 +167,6 @@ namespace UnityEngine
             {
                 CollectInChildren(child.gameObject, includeInactive, list);
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = rectTransform; (object)t != null; t = t.parent)
-            {
-                foreach (Component c in t.gameObject.components)
-                {
-                    if (c is T found)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default;
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): keyboard and touch input, fed by the host (PressKey, SetTouches).
+// Stand-in for the Unity engine (UnityEngine): keyboard and touch input, fed by the host (PressKey).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,22 +14,10 @@ namespace UnityEngine
         Mouse0 = 323,
     }
 
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled,
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -46,20 +34,10 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => pressedNow.Contains(key);
 
-        public static bool GetKey(KeyCode key) => pressedNow.Contains(key);
-
-        public static bool GetKeyUp(KeyCode key) => false;
-
         // Host: the key is down during the next frame only.
         public static void PressKey(KeyCode key)
         {
             pressedNext.Add(key);
-        }
-
-        // Host: the touches the scripts see from now on (until set again).
-        public static void SetTouches(params Touch[] t)
-        {
-            touches = t ?? new Touch[0];
         }
 
         internal static void BeginFrame()

@@ -21,28 +21,15 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public float sqrMagnitude => x * x + y * y;
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
-            }
-        }
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static Vector2 operator /(Vector2 a, Vector2 b) => new Vector2(a.x / b.x, a.y / b.y);
         public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
@@ -81,7 +68,6 @@ namespace UnityEngine
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized
         {
             get
@@ -92,18 +78,13 @@ namespace UnityEngine
         }
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
         public override bool Equals(object obj) => obj is Vector3 v && Equals(v);
@@ -197,8 +178,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        public static bool operator ==(Quaternion a, Quaternion b) => Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
         public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
         public override bool Equals(object obj) => obj is Quaternion q && Equals(q);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
@@ -207,30 +186,19 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
-
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Clamp(float v, float min, float max) => v < min ? min : (v > max ? max : v);
-        public static int Clamp(int v, int min, int max) => v < min ? min : (v > max ? max : v);
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Log(float f) => (float)Math.Log(f);
         public static float Log(float f, float p) => (float)Math.Log(f, p);
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
-        public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
@@ -252,11 +220,6 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b)
-            : this(r, g, b, 1f)
-        {
-        }
-
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color red => new Color(1f, 0f, 0f, 1f);
@@ -272,9 +235,6 @@ namespace UnityEngine
         public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
         public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
         public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-        public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-        public static bool operator ==(Color x, Color y) => x.Equals(y);
-        public static bool operator !=(Color x, Color y) => !x.Equals(y);
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
 
@@ -324,29 +284,14 @@ namespace UnityEngine
         {
         }
 
-        public Vector2 position
-        {
-            get => new Vector2(x, y);
-            set { x = value.x; y = value.y; }
-        }
         public Vector2 size
         {
             get => new Vector2(width, height);
             set { width = value.x; height = value.y; }
         }
-        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-        public Vector2 min => new Vector2(xMin, yMin);
-        public Vector2 max => new Vector2(xMax, yMax);
         public float xMin => x;
-        public float yMin => y;
-        public float xMax => x + width;
         public float yMax => y + height;
 
-        public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-        public bool Contains(Vector3 p) => Contains((Vector2)p);
-
-        public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-        public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
         public bool Equals(Rect o) => x == o.x && y == o.y && width == o.width && height == o.height;
         public override bool Equals(object obj) => obj is Rect r && Equals(r);
         public override int GetHashCode() => HashCode.Combine(x, y, width, height);
@@ -363,12 +308,6 @@ namespace UnityEngine
             this.center = center;
             this.size = size;
         }
-
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 
     public static class Random
@@ -378,6 +317,5 @@ namespace UnityEngine
         // Int range: max excluded; float range: max included.
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static float value => (float)rng.NextDouble();
     }
 }

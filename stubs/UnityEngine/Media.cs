@@ -8,8 +8,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
 
@@ -32,11 +30,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; } = true;
 
-        public void Play()
-        {
-            isPlaying = true;
-        }
-
         public void Stop()
         {
             isPlaying = false;
@@ -45,19 +38,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public float speed { get; set; } = 1f;
-
-        public void Play(string stateName)
-        {
-        }
-
-        public void SetTrigger(string name)
-        {
-        }
-
-        public void SetBool(string name, bool value)
-        {
-        }
     }
 
     public static class Handheld

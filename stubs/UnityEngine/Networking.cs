@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
@@ -23,7 +22,6 @@ namespace UnityEngine.Networking
 
         private static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
-        private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         private volatile bool done;
 
         public string url { get; set; }
@@ -39,15 +37,6 @@ namespace UnityEngine.Networking
         public bool isHttpError => result == Result.ProtocolError;
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public float downloadProgress => done ? 1f : 0f;
-
-        public UnityWebRequest(string url) : this(url, "GET")
-        {
-        }
-
-        public UnityWebRequest(string url, string method) : this(url, method, null, null)
-        {
-        }
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -62,16 +51,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
         }
 
-        // As in Unity, the string is URL-encoded and sent as a form body.
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(WebUtility.UrlEncode(postData)))
-            {
-                contentType = "application/x-www-form-urlencoded"
-            };
-            return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), upload);
-        }
-
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
             var upload = new UploadHandlerRaw(formData.data)
@@ -79,21 +58,6 @@ namespace UnityEngine.Networking
                 contentType = formData.headers["Content-Type"]
             };
             return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), upload);
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData));
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            requestHeaders[name] = value;
         }
 
         // Starts the request in the background; the returned operation is done when the response has arrived.
@@ -127,15 +91,6 @@ namespace UnityEngine.Networking
                         if (uploadHandler.contentType != null)
                         {
                             message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
-                        }
-                    }
-                    foreach (var header in requestHeaders)
-                    {
-                        if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
-                        {
-                            message.Content ??= new ByteArrayContent(new byte[0]);
-                            message.Content.Headers.Remove(header.Key);
-                            message.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
                         }
                     }
                     using (var response = await client.SendAsync(message, cancel.Token))

@@ -28,8 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => instanceId;
-
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public override int GetHashCode() => instanceId;
@@ -70,21 +68,6 @@ namespace UnityEngine
             return Cloner.Instantiate(original, parent, false, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Cloner.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, false, position, rotation);
-        }
-
         // Destroyed at the end of the frame (or after t seconds of scaled time).
         public static void Destroy(Object obj, float t = 0f)
         {
@@ -123,16 +106,6 @@ namespace UnityEngine
                 return o;
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in FindAll(typeof(T)))
-            {
-                list.Add((T)o);
-            }
-            return list.ToArray();
         }
 
         // Components (or GameObjects) of live objects that are active in the hierarchy.

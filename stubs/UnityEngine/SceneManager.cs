@@ -19,8 +19,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded => name != null;
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
@@ -33,11 +31,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             EngineHost.RequestLoad(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return EngineHost.RequestLoad(sceneName, mode);
         }
 
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)

@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): textures as plain pixel arrays (real PNG/JPG bytes through ImageSharp), render targets, sprites, materials, shaders and fonts.
+// Stand-in for the Unity engine (UnityEngine): textures as plain pixel arrays (real PNG/JPG bytes through ImageSharp), render targets, sprites and materials.
 using System.IO;
 using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.Formats.Jpeg;
 using SixLabors.ImageSharp.PixelFormats;
 
 namespace UnityEngine
@@ -129,16 +128,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] EncodeToJPG(int quality = 75)
-        {
-            using (var image = ToImage())
-            using (var stream = new MemoryStream())
-            {
-                image.SaveAsJpeg(stream, new JpegEncoder { Quality = quality });
-                return stream.ToArray();
-            }
-        }
-
         private Image<Rgba32> ToImage()
         {
             var image = new Image<Rgba32>(width, height);
@@ -220,32 +209,8 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-    }
-
     public class Material : Object
     {
-        public Shader shader { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            mainTextureOffset = source.mainTextureOffset;
-        }
-    }
-
-    public class Font : Object
-    {
     }
 }

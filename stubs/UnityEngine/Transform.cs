@@ -20,7 +20,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root => (object)parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
 
         public Vector3 position
@@ -122,37 +121,6 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex() => (object)parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if ((object)parentTransform == null)
-            {
-                return;
-            }
-            List<Transform> list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         internal virtual void CopyFrom(Transform other)
@@ -165,12 +133,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal,
-            Vertical,
-        }
-
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
@@ -181,12 +143,6 @@ namespace UnityEngine
         {
             get => localPosition;
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get => localPosition;
-            set => localPosition = value;
         }
 
         // sizeDelta, plus the part of the parent's size between the anchors.
@@ -201,61 +157,6 @@ namespace UnityEngine
                     size += new Vector2(ps.x * (anchorMax.x - anchorMin.x), ps.y * (anchorMax.y - anchorMin.y));
                 }
                 return new Rect(new Vector2(-pivot.x * size.x, -pivot.y * size.y), size);
-            }
-        }
-
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-            set
-            {
-                Vector2 change = value - offsetMin;
-                sizeDelta -= change;
-                anchoredPosition += Vector2.Scale(change, Vector2.one - pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-            set
-            {
-                Vector2 change = value - offsetMax;
-                sizeDelta += change;
-                anchoredPosition += Vector2.Scale(change, pivot);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 s = sizeDelta;
-            Vector2 full = rect.size;
-            if (axis == Axis.Horizontal)
-            {
-                s.x += size - full.x;
-            }
-            else
-            {
-                s.y += size - full.y;
-            }
-            sizeDelta = s;
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++)
-            {
-                corners[i] = TransformPoint(corners[i]);
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI): scrolling, layout groups, masks and the canvas scaler; the grid places its children once a frame.
+// Stand-in for the Unity engine (UnityEngine.UI): scrolling, layout groups and the canvas scaler; the grid places its children once a frame.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -115,42 +115,6 @@ namespace UnityEngine.UI
                     area.yMax - row * (cellSize.y + spacing.y) - cellSize.y * (1f - cell.pivot.y));
             }
         }
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class ContentSizeFitter : UIBehaviour
-    {
-    }
-
-    public class LayoutElement : UIBehaviour
-    {
-    }
-
-    public static class LayoutRebuilder
-    {
-        // Layout is applied once a frame; an immediate rebuild has nothing more to do.
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-        {
-        }
-    }
-
-    public class Mask : UIBehaviour
-    {
-    }
-
-    public class RectMask2D : UIBehaviour
-    {
     }
 
     public class CanvasScaler : UIBehaviour

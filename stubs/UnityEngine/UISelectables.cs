@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI): controls (Button, Toggle, Slider, InputField) whose events the host raises by clicks and typed text.
+// Stand-in for the Unity engine (UnityEngine.UI): controls (Button, InputField) whose events the host raises by clicks and typed text.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -48,63 +48,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        private bool on = true;
-        public bool isOn
-        {
-            get => on;
-            set
-            {
-                if (on != value)
-                {
-                    on = value;
-                    onValueChanged.Invoke(on);
-                }
-            }
-        }
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsClickable())
-            {
-                isOn = !isOn;
-            }
-        }
-    }
-
-    public class Slider : Selectable
-    {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        private float current;
-        public float value
-        {
-            get => current;
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (current != v)
-                {
-                    current = v;
-                    onValueChanged.Invoke(current);
-                }
-            }
-        }
-    }
-
     public class InputField : Selectable
     {
         [Serializable]
@@ -134,9 +77,5 @@ namespace UnityEngine.UI
                 }
             }
         }
-    }
-
-    public class Scrollbar : Selectable
-    {
     }
 }

@@ -20,11 +20,8 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !isDone;
-        public string url => request.url;
         public bool isDone => request.isDone;
-        public string error => request.error;
         public byte[] bytes => request.downloadHandler.data;
-        public string text => request.downloadHandler.text;
 
         // A new texture from the downloaded bytes each time it is read.
         public Texture2D texture
@@ -50,11 +47,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value)
         {
             fields.Add((fieldName, Encoding.UTF8.GetBytes(value), null, null));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
         }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
