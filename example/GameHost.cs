@@ -69,6 +69,9 @@ public class GameHost
             case "tap":
                 Tap(parts[1], parts[2]);
                 break;
+            case "scroll":
+                Scroll(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture));
+                break;
             case "type":
                 Type(parts[1], parts.Length > 2 ? parts[2] : "");
                 break;
@@ -146,6 +149,13 @@ public class GameHost
         }
     }
 
+    /// <summary>`scroll Type dy`: a drag that moves the component's scroll content up by dy.</summary>
+    public void Scroll(string typeName, float dy)
+    {
+        var scrollRect = FindComponent(typeName).gameObject.GetComponentInChildren<ScrollRect>();
+        scrollRect.content.anchoredPosition += new Vector2(0, dy);
+    }
+
     /// <summary>`type FieldName text`: what the player types into an input field.</summary>
     public void Type(string name, string text)
     {
@@ -164,6 +174,15 @@ public class GameHost
         foreach (var text in Live<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
         {
             sb.AppendLine("text " + text.gameObject.name + ": " + text.text);
+        }
+        // The challenge round's tiles, each at its centre local to the round (the point to tap).
+        foreach (var items in Live<ChallengeInitItems>())
+        {
+            foreach (var tile in items.transform.Find("content").GetComponentsInChildren<Image>())
+            {
+                Vector3 centre = items.transform.InverseTransformPoint(tile.transform.position);
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "tile {0}: {1:0.#} {2:0.#}", tile.sprite.name, centre.x, centre.y));
+            }
         }
         sb.Append("buttons: " + string.Join(", ", Live<Button>().Where(b => b.interactable).Select(b => b.gameObject.name).Distinct()));
         return sb.ToString();

@@ -52,7 +52,9 @@ public static class SceneTable
             GameObject tip = EngineHost.Build(typeof(CanvasGroup), "tip", true);
             EngineHost.Build(typeof(UnityEngine.UI.Text), "tipText", true).transform.SetParent(tip.transform, false);
             tips.GetComponent<TipController>().tipPrefab = tip;
-            loader.GetComponent<DontDestroyLoader>().prefabs = new[] { story, tips };
+            // And the receiver of the phone's link-open calls.
+            GameObject deepLink = EngineHost.Build(typeof(DeepLink), "DeepLink", true);
+            loader.GetComponent<DontDestroyLoader>().prefabs = new[] { story, tips, deepLink };
             UnityEngine.Object.Instantiate(loader);
 
             // The buttons are wired as the scene wires them; the coin and heart buttons carry the
@@ -381,13 +383,19 @@ public static class SceneTable
         Dialog(typeof(ErrorMsgDialog));
 
         // A feed list on a phone screen: two columns of 500x600 cells 20 apart in a 1080x1500
-        // view; its empty hint and retry button start hidden.
+        // view; the scroll view's content is the list's content, its grid sized to its rows; its
+        // empty hint and retry button start hidden.
         BasePhotoList List(Type type, string name, Transform page)
         {
             var list = (BasePhotoList)EngineHost.Build(type, name).GetComponent(type);
             list.transform.SetParent(page, false);
+            list.scrollRect.content = (RectTransform)list.scrollContent;
+            UnityEngine.Object.DestroyImmediate(list.gridLayoutGroup.gameObject);
+            list.gridLayoutGroup = list.scrollContent.gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>();
+            list.scrollContent.gameObject.AddComponent<UnityEngine.UI.ContentSizeFitter>().verticalFit = UnityEngine.UI.ContentSizeFitter.FitMode.PreferredSize;
             list.gridLayoutGroup.cellSize = new Vector2(500, 600);
             list.gridLayoutGroup.spacing = new Vector2(20, 20);
+            list.gridLayoutGroup.constraint = UnityEngine.UI.GridLayoutGroup.Constraint.FixedColumnCount;
             list.gridLayoutGroup.constraintCount = 2;
             list.scrollRect.viewport.sizeDelta = new Vector2(1080, 1500);
             var nullHint = Get<GameObject>(list, "nullHint");

@@ -95,6 +95,7 @@ public abstract class BasePhotoList : MonoBehaviour
             }
             else
             {
+                feedModels = new List<PhotoFeedModel>();
                 loadedPage = 0;
                 LoadData();
             }

@@ -136,6 +136,7 @@ public class ChallengeController : BaseController
         challengeInitItems = Resources.Load<ChallengeInitItems>("Challenge/Challenge");
         challengeInitItems = Instantiate(challengeInitItems, levelContainer);
         challengeInitItems.SetDifficulty(difficultyScale);
+        isHintOnGoing = false;
         if (challengeInitItems.option_answer)
         {
             // The title uses the last underscore-separated part of the answer object's name, so

@@ -12,6 +12,7 @@ public class Timer : MonoBehaviour
     private class Entry
     {
         public float dueTime;
+        public int frame;
         public bool realtime;
         public Action action;
         public MonoBehaviour owner;
@@ -39,6 +40,7 @@ public class Timer : MonoBehaviour
 
     private static void Add(Entry entry)
     {
+        entry.frame = Time.frameCount;
         if (runner == null)
         {
             GameObject go = new GameObject("Timer");
@@ -61,7 +63,8 @@ public class Timer : MonoBehaviour
                 continue;
             }
             float now = entry.realtime ? Time.realtimeSinceStartup : Time.time;
-            if (now >= entry.dueTime)
+            // As in Unity, an action runs no earlier than the frame after it was scheduled.
+            if (now >= entry.dueTime && Time.frameCount > entry.frame)
             {
                 entries.RemoveAt(i);
                 due.Insert(0, entry);

@@ -33,6 +33,11 @@ public class UploadResultDialog : Dialog<UploadResultDialogContext>
     public override void Show()
     {
         base.Show();
+        bool failed = dialogContext.ErrorMsg != null;
+        txtLevelId.text = failed ? dialogContext.ErrorMsg : dialogContext.LevelId;
+        btnRetry.gameObject.SetActive(failed);
+        btnShare.gameObject.SetActive(!failed);
+        btnPlay.gameObject.SetActive(!failed);
     }
     
 

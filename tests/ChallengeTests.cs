@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -56,6 +57,14 @@ public class ChallengeTests : GameTest, IDisposable
         Run(string.Format(CultureInfo.InvariantCulture, "tap ChallengeInitItems {0} {1}", (float)p.x + dx, (float)p.y));
     }
 
+    // The round's tiles as the screen lists them: item name and point; the first is the item to find.
+    (string Name, string Point)[] Tiles()
+    {
+        string screen = Screen, item = Regex.Match(screen, @"Find The (\w+)\n").Groups[1].Value;
+        return Regex.Matches(screen, @"tile (\w+): (\S+ \S+)\n").Select(m => (m.Groups[1].Value, m.Groups[2].Value))
+            .OrderBy(t => t.Item1 != item).ToArray();
+    }
+
     int Clock => int.Parse(Regex.Match(Screen, @"text digitTime: (-?\d+)").Groups[1].Value);
 
     [Fact]
@@ -73,7 +82,10 @@ public class ChallengeTests : GameTest, IDisposable
         Assert.InRange(Clock, 13, 15);
         object round = Live("ChallengeInitItems");
 
-        TapAnswer();
+        // The tiles stand at distinct cells, and the named item's tile scores.
+        var tiles = Tiles();
+        Assert.Equal(tiles.Length, tiles.Select(t => t.Point).Distinct().Count());
+        Run("tap ChallengeInitItems " + tiles[0].Point);
         Assert.Contains("text ScoreText: SCORE: 1", Screen);
         Run("wait 1");
         Assert.NotSame(round, (object)Live("ChallengeInitItems"));
@@ -82,7 +94,7 @@ public class ChallengeTests : GameTest, IDisposable
         // The next run reads the best score saved.
         TapAnswer(100);
         Run("wait 2", "call ChallengeTimeOutDialog.OnCloseClicked", "wait 2", "click challengeButton", "wait 1");
-        TapAnswer(-100);
+        Run("tap ChallengeInitItems " + Tiles()[1].Point);
         Run("wait 2");
         Assert.Contains("text scoreText: 0", Screen);
         Assert.Contains("text bestScoreText: BEST: 1", Screen);
@@ -202,6 +214,11 @@ public class ChallengeTests : GameTest, IDisposable
         dynamic items = Live("ChallengeInitItems");
         dynamic magnifier = Live("HintMagnifier");
         Assert.True(magnifier.transform.parent == items.answer);
+        // A later hint in the run is free.
+        TapAnswer();
+        Run("wait 2", "call ChallengeController.OnHintClick");
+        Assert.True(Live("HintMagnifier").transform.parent == Live("ChallengeInitItems").answer);
+        Assert.Equal(200, Value("WalletManager.Instance.Coins"));
 
         // The next run pays again; with 50 coins the get-coins dialog opens and nothing is spent.
         Run("call WalletManager.ConsumeCoins 150", "back", "click btnHome", "wait 2");

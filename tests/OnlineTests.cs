@@ -1,8 +1,9 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -27,15 +28,6 @@ public class OnlineTests : GameTest
         return Regex.Matches(Screen, Regex.Escape(line)).Count;
     }
 
-    /// <summary>The player drags the feed: its scroll view's content moves up by y.</summary>
-    void ScrollFeed(float y)
-    {
-        dynamic go = ((IEnumerable)Value("EngineHost.LiveObjects")).Cast<dynamic>().First(g => g.name == "photoLevelList");
-        dynamic content = go.GetComponent("PhotoLevelList").scrollRect.content;
-        content.anchoredPosition = (dynamic)Activator.CreateInstance(content.anchoredPosition.GetType(), 0f, y);
-        Run("wait 1");
-    }
-
     /// <summary>What the game hands to the platform's share while the commands run.</summary>
     string Shared(params string[] commands)
     {
@@ -45,16 +37,21 @@ public class OnlineTests : GameTest
     [Fact]
     public void FeedShowsServerLevelsPagesOnScrollingAndALikeIsKept()
     {
+        // A third level, a copy of the first; one level a page. The first page grows the list,
+        // which loads the next; scrolling loads the third.
+        var pictures = (Dictionary<string, byte[]>)Value("GameServer.store.Pictures");
+        object store = Value("GameServer.store");
+        store.GetType().GetMethod("AddLevel").Invoke(store, new object[] { "1", new[] { pictures["1001_1.png"], pictures["1001_2.png"] }, new JsonArray() });
         Set("GameServer.PageSize", 1);
         Run("call HomeController.OnPhotoBattleClick2", "wait 1");
         Assert.StartsWith("scene: BattleMain", Screen);
-        Assert.Equal(1, Count("text authorText: Editor"));
-
-        ScrollFeed(100);
         Assert.Equal(2, Count("text authorText: Editor"));
 
+        Run("scroll PhotoLevelList 100", "wait 1");
+        Assert.Equal(3, Count("text authorText: Editor"));
+
         // Another player plays a level; refresh asks the server again, past the kept answer.
-        ServerGet("counter/upload?id=1002&type=2");
+        ServerGet("counter/upload?id=1003&type=2");
         Run("wait 1");
         Assert.DoesNotContain("1 PLAYERS", Screen);
         Run("click refreshBtn", "wait 1");
@@ -63,7 +60,7 @@ public class OnlineTests : GameTest
         // One like is one like on the server, and the cell shows it.
         Run("call PhotoFeedCell.OnLikeClick");
         Assert.Contains("text likeText: 1 LIKES", Screen);
-        Assert.Contains("\"likeCount\":1,", ServerGet("level/details?id=1001"));
+        Assert.Contains("\"likeCount\":1,", ServerGet("level/details?id=1003"));
         Assert.Contains("\"likeCount\":0,", ServerGet("level/details?id=1002"));
     }
 
@@ -121,8 +118,10 @@ public class OnlineTests : GameTest
         Assert.Contains("text countText: 0/3", Screen);
         Assert.DoesNotContain("PhotoBattleWinDialog", Screen);
 
+        // Next went past the feed's end, so the feed loads anew, each level once.
         Run("tap PhotoPictureArea -250 -150", "tap PhotoPictureArea 0 100", "tap PhotoPictureArea 300 0", "wait 2", "click homeBtn", "wait 1");
         Assert.StartsWith("scene: BattleMain", Screen);
+        Assert.Equal(2, Count("text authorText: Editor"));
 
         // The played list of the signed-in player shows both levels.
         Run("click profileBtn", "wait 1", "click profileBtn", "click playedBtn", "wait 1");
@@ -141,8 +140,10 @@ public class OnlineTests : GameTest
         Assert.Contains("text countText: 0/3", Screen);
         Assert.DoesNotContain("PhotoBattleFailDialog", Screen);
 
+        // Back in the feed, scrolled as far towards the level played as the feed goes.
         Run("wait 90", "click backBtn", "wait 1");
         Assert.StartsWith("scene: BattleMain", Screen);
+        Assert.Equal(2, Count("text authorText: Editor"));
     }
 
     [Fact]
@@ -171,10 +172,12 @@ public class OnlineTests : GameTest
         Set("BaseAPI.BaseUrl", "http://127.0.0.1:1");
         Run("click sendBtn", "wait 1");
         Assert.Contains("dialogs: UploadResultDialog", Screen);
+        Assert.Matches("text txtLevelId: .+\n(?!.*btnShare).*btnRetry", Screen);
         Assert.Throws<AggregateException>(() => ServerGet("level/details?id=1003"));
         Set("BaseAPI.BaseUrl", server);
         Run("click btnRetry", "wait 1");
         Assert.Contains("dialogs: UploadResultDialog", Screen);
+        Assert.Matches("text txtLevelId: 1003\n.*btnPlay, btnShare$", Screen);
         Assert.Equal(2, Regex.Matches(ServerGet("level/details?id=1003"), "pos").Count);
 
         Assert.EndsWith("share/level/1003", Shared("click btnShare", "wait 1"));
@@ -216,10 +219,18 @@ public class OnlineTests : GameTest
         Run("tap PhotoPictureArea -250 -150", "tap PhotoPictureArea 0 100", "tap PhotoPictureArea 300 0", "wait 2");
         Assert.Contains("dialogs: PhotoBattleWinDialog", Screen);
 
-        Value("DeepLink.Instance");
         Run("call DeepLink.OpenLevel 1001", "wait 1");
         Assert.Equal("1001", Value("SceneNavigator.feedModel.LevelID"));
         Assert.Contains("text countText: 0/3", Screen);
         Assert.DoesNotContain("PhotoBattleWinDialog", Screen);
+    }
+
+    [Fact]
+    public void ADeepLinkOpensItsLevelFromHome()
+    {
+        Run("call DeepLink.OpenLevel 1002", "wait 1");
+        Assert.StartsWith("scene: PhotoBattle", Screen);
+        Assert.Equal("1002", Value("SceneNavigator.feedModel.LevelID"));
+        Assert.Contains("text countText: 0/3", Screen);
     }
 }

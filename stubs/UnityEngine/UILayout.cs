@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI): scrolling, layout groups and the canvas scaler; the grid places its children once a frame.
+// Stand-in for the Unity engine (UnityEngine.UI): scrolling, layout groups and the canvas scaler; the grid places its children once a frame, as the canvas is rebuilt, from the frame it is enabled in.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -31,7 +31,8 @@ namespace UnityEngine.UI
             }
         }
 
-        // As in Unity, a move of the content (by code or a tween) raises onValueChanged at the end of the frame.
+        // As in Unity, a move of the content (by code, a tween or a drag) raises onValueChanged at the end of the
+        // frame; content moved past its bounds is pulled back within them, raising it again the next frame.
         private void LateUpdate()
         {
             if (content == null)
@@ -46,6 +47,9 @@ namespace UnityEngine.UI
                 prevSize = size;
                 onValueChanged.Invoke(normalizedPosition);
             }
+            RectTransform view = viewport != null ? viewport : transform as RectTransform;
+            Vector2 hidden = content.rect.size - view.rect.size;
+            content.anchoredPosition = new Vector2(Mathf.Clamp(position.x, -Mathf.Max(0f, hidden.x), 0f), Mathf.Clamp(position.y, 0f, Mathf.Max(0f, hidden.y)));
         }
     }
 
@@ -67,8 +71,18 @@ namespace UnityEngine.UI
         public Constraint constraint { get; set; } = Constraint.Flexible;
         public int constraintCount { get; set; } = 2;
 
+        private void OnEnable()
+        {
+            EngineHost.Tick += Layout;
+        }
+
+        private void OnDisable()
+        {
+            EngineHost.Tick -= Layout;
+        }
+
         // Places the active children row by row from the top left corner, each cell sized cellSize.
-        private void LateUpdate()
+        private void Layout(float deltaTime, float unscaledDeltaTime)
         {
             var parent = transform as RectTransform;
             var cells = new System.Collections.Generic.List<RectTransform>();
@@ -80,11 +94,6 @@ namespace UnityEngine.UI
                     cells.Add(child as RectTransform);
                 }
             }
-            if (cells.Count == 0)
-            {
-                return;
-            }
-
             int columns;
             if (constraint == Constraint.FixedColumnCount)
             {
@@ -99,6 +108,16 @@ namespace UnityEngine.UI
                 columns = Mathf.FloorToInt((parent.rect.width + spacing.x + 0.001f) / (cellSize.x + spacing.x));
             }
             columns = Mathf.Max(1, columns);
+
+            // A ContentSizeFitter beside the grid sizes its rect to the rows, as Unity's does.
+            int rows = (cells.Count + columns - 1) / columns;
+            foreach (ContentSizeFitter fitter in GetComponents<ContentSizeFitter>())
+            {
+                if (fitter.verticalFit == ContentSizeFitter.FitMode.PreferredSize)
+                {
+                    parent.sizeDelta = new Vector2(parent.sizeDelta.x, Mathf.Max(0f, rows * (cellSize.y + spacing.y) - spacing.y));
+                }
+            }
 
             // Positions are local to the parent's pivot, starting at its top left corner.
             Rect area = parent.rect;
@@ -115,6 +134,18 @@ namespace UnityEngine.UI
                     area.yMax - row * (cellSize.y + spacing.y) - cellSize.y * (1f - cell.pivot.y));
             }
         }
+    }
+
+    public class ContentSizeFitter : UIBehaviour
+    {
+        public enum FitMode
+        {
+            Unconstrained = 0,
+            MinSize = 1,
+            PreferredSize = 2
+        }
+
+        public FitMode verticalFit { get; set; }
     }
 
     public class CanvasScaler : UIBehaviour
