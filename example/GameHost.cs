@@ -137,6 +137,12 @@ public class GameHost
         var xy = point.Split(' ', StringSplitOptions.RemoveEmptyEntries)
             .Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
         var target = FindComponent(typeName);
+        // An open dialog's full-screen background, or a full-screen page, takes every tap under it.
+        var covers = Live<Dialog>().Concat<Component>(Live<Opening>()).Concat(Live<StoryEnding>());
+        if (covers.Any(cover => !target.transform.IsChildOf(cover.transform)))
+        {
+            return;
+        }
         Vector2 position = target.transform.TransformPoint(new Vector3(xy[0], xy[1], 0));
         var eventData = new PointerEventData(UnityEngine.EventSystems.EventSystem.current)
         {

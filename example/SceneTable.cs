@@ -64,11 +64,7 @@ public static class SceneTable
             home.settingsButton.onClick.AddListener(home.OnSettingsClicked);
             home.challengeButton.onClick.AddListener(home.OnChallengeClick);
 
-            CoinGroup coinGroup = ReplaceButton(ref home.coinGroupButton, typeof(CoinGroup)).GetComponent<CoinGroup>();
-            coinGroup.onClickEnabled = true;
-            home.coinGroupButton.onClick.AddListener(coinGroup.OnClick);
-            EnergyGroup energyGroup = ReplaceButton(ref home.energyGroupButton, typeof(EnergyGroup)).GetComponent<EnergyGroup>();
-            home.energyGroupButton.onClick.AddListener(energyGroup.OnClick);
+            WalletGroups(home, "coinGroupButton", "energyGroupButton");
 
             // The Animator stand-in plays nothing, so the end of the intro clip (its OnAnimEnd event,
             // 2 seconds in) is sent from here; later visits skip the intro, as HomeAnim.Awake does.
@@ -84,17 +80,29 @@ public static class SceneTable
         Dialog(typeof(RewardDialog));
         Dialog(typeof(GeneralDialog));
         Prefab("Dialogs/LoadingPanel", typeof(LoadingDialog));
+    }
 
-        // A scene button that carries a component of the game's: a placeholder object holding that
-        // component and a Button takes the place of the blank button under the same parent.
-        static GameObject ReplaceButton(ref UnityEngine.UI.Button button, Type component)
-        {
-            GameObject go = EngineHost.Build(component, button.gameObject.name);
-            go.transform.SetParent(button.transform.parent, false);
-            UnityEngine.Object.Destroy(button.gameObject);
-            button = go.AddComponent<UnityEngine.UI.Button>();
-            return go;
-        }
+    // A scene's coin and heart buttons carry the wallet groups; the coin button opens the shop.
+    static void WalletGroups(Component scene, string coinButton, string energyButton)
+    {
+        CoinGroup coinGroup = ReplaceButton(scene, coinButton, typeof(CoinGroup)).GetComponent<CoinGroup>();
+        coinGroup.onClickEnabled = true;
+        coinGroup.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(coinGroup.OnClick);
+        EnergyGroup energyGroup = ReplaceButton(scene, energyButton, typeof(EnergyGroup)).GetComponent<EnergyGroup>();
+        energyGroup.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(energyGroup.OnClick);
+    }
+
+    // A scene button that carries a component of the game's: a placeholder object holding that
+    // component and a Button takes the place of the blank button under the same parent.
+    static GameObject ReplaceButton(Component scene, string field, Type component)
+    {
+        var info = scene.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        var button = (UnityEngine.UI.Button)info.GetValue(scene);
+        GameObject go = EngineHost.Build(component, button.gameObject.name);
+        go.transform.SetParent(button.transform.parent, false);
+        UnityEngine.Object.Destroy(button.gameObject);
+        info.SetValue(scene, go.AddComponent<UnityEngine.UI.Button>());
+        return go;
     }
 
     // Wallet, shop, ads.
@@ -155,11 +163,36 @@ public static class SceneTable
     // Story levels: Chapters, Levels, Game scenes, level prefabs.
     static void RegisterStory()
     {
-        Scene("Chapters", typeof(ChaptersController));
-        Scene("Levels", typeof(LevelsController));
-        Scene("Game", typeof(GameController));
+        EngineHost.RegisterScene("Chapters", () =>
+        {
+            WalletGroups(EngineHost.Build(typeof(ChaptersController)).GetComponent<ChaptersController>(), "coinGroupButton", "energyGroupButton");
+        });
+        EngineHost.RegisterScene("Levels", () =>
+        {
+            WalletGroups(EngineHost.Build(typeof(LevelsController)).GetComponent<LevelsController>(), "coinGroupBtn", "energyGroupBtn");
+        });
+        // The game screen holds a chapter's story ending for each chapter of chapters.json.
+        EngineHost.RegisterScene("Game", () =>
+        {
+            var game = EngineHost.Build(typeof(GameController)).GetComponent<GameController>();
+            game.endings = new StoryEnding[4];
+            for (int i = 0; i < game.endings.Length; i++)
+            {
+                game.endings[i] = EngineHost.Build(typeof(StoryEnding), string.Format("Ending_{0:000}", i + 1), true).GetComponent<StoryEnding>();
+            }
+        });
 
-        Dialog(typeof(WinDialog));
+        // The win dialog's row of clue slots, as many as a chapter has clues at most.
+        Prefab("Dialogs/WinDialog", typeof(WinDialog), go =>
+        {
+            var win = go.GetComponent<WinDialog>();
+            win.clues = new UnityEngine.UI.Image[3];
+            for (int i = 0; i < win.clues.Length; i++)
+            {
+                win.clues[i] = EngineHost.Build(typeof(UnityEngine.UI.Image), "Clue_" + (i + 1), true).GetComponent<UnityEngine.UI.Image>();
+                win.clues[i].transform.SetParent(win.panel.transform, false);
+            }
+        });
         Dialog(typeof(PauseDialog));
         Dialog(typeof(TimeOutDialog));
         Dialog(typeof(FailureDialog));
@@ -179,7 +212,7 @@ public static class SceneTable
         Prefab("Prefabs/Openings/Opening_001", typeof(Opening));
         Prefab("Prefabs/Openings/Opening_002", typeof(Opening));
 
-        // One picture prefab per level of levels.json (ids 1 to 6). The picture is 1000 x 700 with
+        // One picture prefab per level of levels.json (ids 1 to 12). The picture is 1000 x 700 with
         // its centre at (0, 0); the differences stand at the same five points in every level (the
         // picture's centre-based local coordinates), and a tap within 80 of one finds it.
         Vector2[] differences =
@@ -190,7 +223,7 @@ public static class SceneTable
             new Vector2(-200, -250),
             new Vector2(350, -200),
         };
-        for (int id = 1; id <= 6; id++)
+        for (int id = 1; id <= 12; id++)
         {
             Prefab(string.Format("Levels/Level_{0:000}", id), typeof(PictureArea), go =>
             {

@@ -4,7 +4,8 @@ using NativePlatform;
 /// <summary>
 /// The game's side of the phone's ad plugin. Calls go to the native ads; the native callbacks,
 /// which may come from another thread on the phone, are queued and handed to the placements'
-/// AppRewardAd on the next Update. Coming alive, the bridge sets up VideoController with itself.
+/// AppRewardAd on the next Update. Coming alive, the bridge sets up VideoController with itself,
+/// which registers and so preloads every placement.
 /// </summary>
 public class AndroidAdBridge : MonoSingleton<AndroidAdBridge>
 {
@@ -72,6 +73,8 @@ public class AndroidAdBridge : MonoSingleton<AndroidAdBridge>
     public void RegisterRewardAd(AppRewardAd ad)
     {
         rewardAds[ad.Placement] = ad;
+        // As the ad plugin does, a registered placement starts loading at once.
+        NativeAds.LoadRewarded(ad.Placement);
     }
 
     public void LoadRewardedVideo(string placement)

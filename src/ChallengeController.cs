@@ -116,6 +116,8 @@ public class ChallengeController : BaseController
         GameEvents.ChallengeTimeOutEvent.AddListener(OnTimeOut);
         GameEvents.ChallengeTimeLeftEvent.AddListener(OnTimeLeft);
         GameEvents.ChallengeReviveEvent.AddListener(OnRevive);
+        Reg.EventDispatcher.AddEventListener<AppEvent<string>>("hintVideoRewarded", OnHintVideoRewarded);
+        Reg.EventDispatcher.AddEventListener<AppEvent>("hintVideoClosed", OnHintVideoClosed);
         PreLoadAds();
         UserStrategy.retryCountForAd++;
 
@@ -160,6 +162,30 @@ public class ChallengeController : BaseController
         GameEvents.ClickWrongEvent.RemoveListener(OnWrongEvent);
         GameEvents.ChallengeTimeOutEvent.RemoveListener(OnTimeOut);
         GameEvents.ChallengeReviveEvent.RemoveListener(OnRevive);
+        Reg.EventDispatcher.RemoveEventListener<AppEvent<string>>("hintVideoRewarded", OnHintVideoRewarded);
+        Reg.EventDispatcher.RemoveEventListener<AppEvent>("hintVideoClosed", OnHintVideoClosed);
+    }
+
+    /// <summary>
+    /// A get-coins video can only start while the run goes on; the hint video played once the run
+    /// is over pays nothing.
+    /// </summary>
+    private void OnHintVideoRewarded(AppEvent<string> evt)
+    {
+        isRewarded = gameState != GameState.GameOver;
+    }
+
+    /// <summary>
+    /// A rewarded close of a get-coins video pays 200 coins once and counts the video.
+    /// </summary>
+    private void OnHintVideoClosed(AppEvent evt)
+    {
+        if (isRewarded)
+        {
+            isRewarded = false;
+            watchHintAdCount++;
+            AddCoinsAnimation.AddCoins(200, hintButton.transform.position);
+        }
     }
 
     protected override bool HandleBackEvent()

@@ -118,6 +118,8 @@ public class GameController : BaseController {
         GameEvents.GameAddTimeEvent.AddListener(OnAddTimeVideoRewarded);
 
         GameEvents.PlayHintVideoOnEndEvent.AddListener(SetPlayHintVideoOnEnd);
+        Reg.EventDispatcher.AddEventListener<AppEvent<string>>("hintVideoRewarded", OnHintVideoRewarded);
+        Reg.EventDispatcher.AddEventListener<AppEvent>("hintVideoClosed", OnHintVideoClosed);
         PreLoadAds();
 
         // Opening may pause the game right away, so it runs after the events are hooked up and ads
@@ -185,6 +187,30 @@ public class GameController : BaseController {
         GameEvents.ReliveTimerDialogResume.RemoveListener(OnReliveTimerDialogResume);
         GameEvents.GameAddTimeEvent.RemoveListener(OnAddTimeVideoRewarded);
         GameEvents.PlayHintVideoOnEndEvent.RemoveListener(SetPlayHintVideoOnEnd);
+        Reg.EventDispatcher.RemoveEventListener<AppEvent<string>>("hintVideoRewarded", OnHintVideoRewarded);
+        Reg.EventDispatcher.RemoveEventListener<AppEvent>("hintVideoClosed", OnHintVideoClosed);
+    }
+
+    /// <summary>
+    /// A get-coins video can only start while the level runs; the hint video played once the level
+    /// is over pays nothing.
+    /// </summary>
+    void OnHintVideoRewarded(AppEvent<string> evt)
+    {
+        isRewarded = gameState != GameState.GameOver;
+    }
+
+    /// <summary>
+    /// A rewarded close of a get-coins video pays 200 coins once and counts the video.
+    /// </summary>
+    void OnHintVideoClosed(AppEvent evt)
+    {
+        if (isRewarded)
+        {
+            isRewarded = false;
+            watchHintAdCount++;
+            AddCoinsAnimation.AddCoins(200, hintButton.transform.position);
+        }
     }
 
     /// <summary>

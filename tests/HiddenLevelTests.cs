@@ -17,16 +17,16 @@ public class HiddenLevelTests : GameTest
         return int.Parse(Regex.Match(Screen, @"text timeText: (\d+)").Groups[1].Value);
     }
 
-    /// <summary>In retention test mode (remote config) wins the last level of chapter 1 and presses next.</summary>
-    void WinChapterEnd()
+    /// <summary>In retention test mode (remote config) wins the last level of the chapter, past its ending, and presses next.</summary>
+    void WinChapterEnd(int chapter = 1)
     {
         string config = Environment.GetEnvironmentVariable("GAME_REMOTE_CONFIG");
         Environment.SetEnvironmentVariable("GAME_REMOTE_CONFIG", "{\"retention_test_mode\":1}");
         try
         {
-            Run("call SceneNavigator.GotoLevel 1 3", "wait 2",
+            Run("call SceneNavigator.GotoLevel " + chapter + " 3", "wait 2",
                 "tap PictureArea -300 200", "tap PictureArea 250 150", "tap PictureArea 0 -50",
-                "tap PictureArea -200 -250", "tap PictureArea 350 -200", "wait 6");
+                "tap PictureArea -200 -250", "tap PictureArea 350 -200", "wait 6", "click continueButton");
             Assert.Contains("WinDialog", Screen);
             Run("call WinDialog.OnNextClick");
         }
@@ -85,7 +85,7 @@ public class HiddenLevelTests : GameTest
         Run("tap PictureFindArea 150 -100", "wait 3");
         Assert.Equal(clock, Clock());
         Assert.DoesNotContain("NewModeResultDialog", Screen);
-        Run("call NewModeGameController.OnResume", "wait 2");
+        Run("click btnContinue", "wait 2");
         Assert.DoesNotContain("NewModeResultDialog", Screen);
         Assert.True(Clock() < clock);
         Run("tap PictureFindArea 150 -100", "wait 2");
@@ -168,5 +168,24 @@ public class HiddenLevelTests : GameTest
         Assert.Contains("text answerText: Hers was the first glass.", Screen);
         Run("back", "click cancleBtn");
         Assert.Contains("scene: Chapters", Screen);
+    }
+
+    [Fact]
+    public void TheThirdAndFourthChaptersOfferTheSelectionAndTheLastFindLevel()
+    {
+        Run("back", "wait 1", "call CPlayerPrefs.SetBool strategy_notification_guide_shown true");
+        Set("LevelManager.Instance.NewModeCurrentLevel", 3);
+        WinChapterEnd(3);
+        Assert.Contains("text titleText: Who was at the door?", Screen);
+        Run("call NewModeReminderDialog.OnPlayClicked", "wait 14", "tap SelectionModeGameArea 0 0", "wait 2");
+        Assert.Contains("text titleText: CORRECT ANSWER", Screen);
+        Run("wait 2", "click continueBtn");
+
+        WinChapterEnd(4);
+        Assert.Contains("text titleText: Find the hidden key.", Screen);
+        Run("call NewModeReminderDialog.OnPlayClicked", "wait 2", "tap PictureFindArea -200 250", "wait 2");
+        Assert.Contains("text titleText: CORRECT ANSWER", Screen);
+        Run("wait 2", "click continueBtn");
+        Assert.True((bool)Value("LevelManager.Instance.IsNewModeLevelEnd()"));
     }
 }

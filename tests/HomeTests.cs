@@ -156,4 +156,21 @@ public class HomeTests : GameTest
         Assert.Single(((IEnumerable)Value("EngineHost.LiveObjects")).Cast<dynamic>(), go => go.GetComponent("StoryAssetsManager") != null);
         Assert.Equal(0f, (float)Find("TransitionHelper").GetComponent("CanvasGroup").alpha);
     }
+
+    [Fact]
+    public void OpenedFromAHintNotificationTheGameStartsTheLevelWithAFreeHint()
+    {
+        Environment.SetEnvironmentVariable("GAME_NOTIFICATION", "hint");
+        try
+        {
+            Restart();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_NOTIFICATION", null);
+        }
+        Run("wait 1");
+        Assert.StartsWith("scene: Game", Screen);
+        Assert.Equal(1, Value("UserStrategy.GetFreeHint()"));
+    }
 }

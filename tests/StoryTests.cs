@@ -75,9 +75,11 @@ public class StoryTests : GameTest
     public void ListsShowChaptersAndLevelsLockedOrOpenBySavedProgress()
     {
         Run("back", "wait 1", "call SceneNavigator.GotoChapterList");
+        Assert.Contains("text energyCount: 5", Screen);
         Assert.Contains("Chapter_1", Buttons);
         Assert.DoesNotContain("Chapter_2", Buttons);
         Run("click Chapter_1");
+        Assert.Contains("text text: 300", Screen);
         Assert.Equal(new[] { "Level_1" }, Buttons.Where(b => b.StartsWith("Level_")));
         // A locked level neither takes a click nor starts when its handler runs.
         Assert.Throws<ArgumentException>(() => Run("click Level_2"));
@@ -144,7 +146,11 @@ public class StoryTests : GameTest
         SaveProgress(0, 2, 1, 3);
         Run("call HomeController.OnPlayButtonClicked", "wait 1");
         FindAll();
+        // The chapter's story ending comes first, then the win.
         Run("wait 4");
+        Assert.Contains("dialogs: \n", Screen);
+        Assert.NotNull(Find("StoryEnding"));
+        Run("click continueButton");
         Assert.Contains("WinDialog", Screen);
         Assert.Equal(324, Coins);
         Assert.Equal(1, Value("LevelManager.Instance.PassedChapter"));
@@ -196,8 +202,10 @@ public class StoryTests : GameTest
         PlayFirstLevel();
         Run("wait 2", "call GameController.OnPauseClick");
         float paused = TimeLeft;
-        Run("wait 5");
+        // The pause dialog takes the taps.
+        Run("wait 5", "tap PictureArea " + Diffs[0]);
         Assert.Equal(paused, TimeLeft);
+        Assert.Contains("text countText: 0/5", Screen);
         Run("click btnSound", "click btnMusic", "click btnContinue", "wait 1");
         Assert.InRange(paused - TimeLeft, 0.5f, 2.1f);
         Assert.True((bool)Value("SoundManager.isQuiet"));
@@ -251,25 +259,53 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void ReliveGivesTheLevelItsTimeAgainAndLettingItRunOutFails()
+    public void TheFailureDialogsExtraTimeVideoGivesTheHeartBackAndResumesWithSixtySeconds()
     {
         PlayFirstLevel();
-        Run("tap PictureArea 100 100", "tap PictureArea 100 100", "tap PictureArea 100 100");
-        Assert.InRange(TimeLeft, 20f, 30f);
-
-        // Nothing in the game opens the relive dialog; it is opened here by name.
-        Run("call DialogUtil.ShowDialog ReliveTimerDialog");
-        Assert.Contains("text timerText: +2MIN", Screen);
-        Run("call ReliveTimerDialog.OnContinueClick", "wait 1");
-        Assert.Contains("dialogs: \n", Screen);
-        Assert.InRange(TimeLeft, 117f, 120f);
-
-        Run("call DialogUtil.ShowDialog ReliveTimerDialog", "call ReliveTimerDialog.OnConsumeClick", "wait 1");
-        Assert.Equal(100, Coins);
-        Assert.InRange(TimeLeft, 117f, 120f);
-
-        Run("call DialogUtil.ShowDialog ReliveTimerDialog", "wait 11");
+        Run("wait 121", "call TimeOutDialog.OnCloseClick");
         Assert.Contains("dialogs: FailureDialog", Screen);
         Assert.Equal(4, Value("WalletManager.Instance.Hearts"));
+        Assert.True((bool)Find("FailureDialog").addTimeButton.interactable);
+
+        Run("call FailureDialog.OnExtraTimeBtnClick", "wait 1");
+        Assert.Contains("dialogs: \n", Screen);
+        Assert.Equal(5, Value("WalletManager.Instance.Hearts"));
+        Assert.InRange(TimeLeft, 58f, 60f);
+        Run("tap PictureArea " + Diffs[0]);
+        Assert.Contains("text countText: 1/5", Screen);
+    }
+
+    [Fact]
+    public void EachGetCoinsVideoPaysOnceAndTheHintVideoAtTheLevelsEndPaysNothing()
+    {
+        PlayFirstLevel();
+        Run("call GameController.OnGetCoinsClick", "call GetCoinsDialog.OnWatchClicked", "wait 1");
+        Assert.Equal(500, Coins);
+        Run("call GameController.OnGetCoinsClick", "wait 1");
+        Assert.Equal(700, Coins);
+
+        Run("call GameController.SetPlayHintVideoOnEnd");
+        string output = Output(Diffs.Select(d => "tap PictureArea " + d).Append("wait 4").ToArray());
+        Assert.Contains("rewarded video hint watched", output);
+        Assert.Contains("\"watch_video_count\":2", output);
+        Assert.Equal(724, Coins);
+    }
+
+    [Fact]
+    public void AFoundCluePopsUpAndTheWinMarksItCollected()
+    {
+        Run("back", "wait 1");
+        SaveProgress(0, 1, 1, 2);
+        Run("call HomeController.OnPlayButtonClicked", "wait 1", "tap PictureArea " + Diffs[0]);
+        Assert.Contains("text clueText: A ring that is not hers.", Screen);
+        FindAll();
+        Run("wait 5");
+        Assert.Contains("dialogs: WinDialog", Screen);
+        Assert.Equal(1, Value("UserStrategy.GetCurChapterClueCount()"));
+        // The chapter's clues: level 2's collected, level 3's still to find.
+        dynamic clues = Find("WinDialog").clues;
+        Assert.Equal("imageCollectedPrefab(Clone)", (string)clues[0].transform.GetChild(0).name);
+        Assert.Equal("imagePrefab(Clone)", (string)clues[1].transform.GetChild(0).name);
+        Assert.False((bool)clues[2].gameObject.activeSelf);
     }
 }

@@ -150,8 +150,8 @@ public class WalletTests : GameTest
         Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", Output("click btnRateUs"));
         Run("back", "wait 1");
 
-        // Rate us comes once, on the win after the fifth level.
-        Run("call SceneNavigator.GotoLevel 2 2", "wait 2",
+        // Rate us comes once, on the win after the fifth level (the notification guide comes first).
+        Run("call SceneNavigator.GotoLevel 2 2", "wait 2", "back",
             "tap PictureArea -300 200", "tap PictureArea 250 150", "tap PictureArea 0 -50",
             "tap PictureArea -200 -250", "tap PictureArea 350 -200", "wait 6");
         Assert.Contains("RateUsDialog", Screen);
@@ -170,7 +170,7 @@ public class WalletTests : GameTest
     [Fact]
     public void FiveStarsLeadToTheStoreRating()
     {
-        Run("back", "wait 1", "call SceneNavigator.GotoLevel 2 2", "wait 2",
+        Run("back", "wait 1", "call SceneNavigator.GotoLevel 2 2", "wait 2", "back",
             "tap PictureArea -300 200", "tap PictureArea 250 150", "tap PictureArea 0 -50",
             "tap PictureArea -200 -250", "tap PictureArea 350 -200", "wait 6", "click Star5");
         Assert.Contains("[native] rate: store page of ", Output("click rate"));

@@ -1,5 +1,6 @@
-// Stand-in for the phone's native side (local notifications): the app was never opened from a
-// notification; requests and the values notifications are built from are printed.
+// Stand-in for the phone's native side (local notifications): the notification the app was opened
+// from is the one GAME_NOTIFICATION (environment) names, none by default; requests and the values
+// notifications are built from are printed.
 using System;
 
 namespace NativePlatform
@@ -8,9 +9,9 @@ namespace NativePlatform
     {
         /// <summary>
         /// The kind of notification the app was opened from ("hint", "new_chapter",
-        /// "unlimited_energy", "clue"); null: none. Only a test sets it.
+        /// "unlimited_energy", "clue"), from GAME_NOTIFICATION; null: none.
         /// </summary>
-        public static string OpenedFrom { get; set; }
+        public static string OpenedFrom { get; set; } = Environment.GetEnvironmentVariable("GAME_NOTIFICATION");
 
         public static bool IsOpenedFrom(string kind)
         {

@@ -97,6 +97,18 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; (object)t != null; t = t.parentTransform)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         // A direct child by name, or a path "a/b" down the tree.
         public Transform Find(string name)
         {
