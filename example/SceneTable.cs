@@ -96,13 +96,27 @@ public static class SceneTable
     // component and a Button takes the place of the blank button under the same parent.
     static GameObject ReplaceButton(Component scene, string field, Type component)
     {
-        var info = scene.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        var info = Field(scene, field);
         var button = (UnityEngine.UI.Button)info.GetValue(scene);
         GameObject go = EngineHost.Build(component, button.gameObject.name);
         go.transform.SetParent(button.transform.parent, false);
         UnityEngine.Object.Destroy(button.gameObject);
         info.SetValue(scene, go.AddComponent<UnityEngine.UI.Button>());
         return go;
+    }
+
+    // A scene reference, public or [SerializeField], the field declared on the type or a base.
+    static System.Reflection.FieldInfo Field(object target, string name)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (field != null)
+            {
+                return field;
+            }
+        }
+        throw new ArgumentException(target.GetType().Name + " has no field " + name);
     }
 
     // Wallet, shop, ads.
@@ -175,7 +189,7 @@ public static class SceneTable
         EngineHost.RegisterScene("Game", () =>
         {
             var game = EngineHost.Build(typeof(GameController)).GetComponent<GameController>();
-            game.endings = new StoryEnding[4];
+            game.endings = new StoryEnding[LevelManager.Instance.ChapterCount];
             for (int i = 0; i < game.endings.Length; i++)
             {
                 game.endings[i] = EngineHost.Build(typeof(StoryEnding), string.Format("Ending_{0:000}", i + 1), true).GetComponent<StoryEnding>();
@@ -444,20 +458,6 @@ public static class SceneTable
             var button = EngineHost.Build(typeof(UnityEngine.UI.Button), name).GetComponent<UnityEngine.UI.Button>();
             button.transform.SetParent(parent, false);
             button.onClick.AddListener(onClick);
-        }
-
-        // A scene reference, public or [SerializeField], the field declared on the type or a base.
-        System.Reflection.FieldInfo Field(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return field;
-                }
-            }
-            throw new ArgumentException(target.GetType().Name + " has no field " + name);
         }
 
         T Get<T>(object target, string name)

@@ -13,6 +13,9 @@ public class StoryTests : GameTest
     /// <summary>The five differences of every level prefab in the scene table.</summary>
     static readonly string[] Diffs = { "-300 200", "250 150", "0 -50", "-200 -250", "350 -200" };
 
+    /// <summary>A tap on each difference.</summary>
+    static readonly string[] FindAllTaps = Diffs.Select(d => "tap PictureArea " + d).ToArray();
+
     /// <summary>The live component of that type, or null.</summary>
     dynamic Find(string type)
     {
@@ -55,7 +58,7 @@ public class StoryTests : GameTest
 
     void FindAll()
     {
-        Run(Diffs.Select(d => "tap PictureArea " + d).ToArray());
+        Run(FindAllTaps);
     }
 
     /// <summary>Writes the saved progress and starts the program again on it.</summary>
@@ -285,7 +288,7 @@ public class StoryTests : GameTest
         Assert.Equal(700, Coins);
 
         Run("call GameController.SetPlayHintVideoOnEnd");
-        string output = Output(Diffs.Select(d => "tap PictureArea " + d).Append("wait 4").ToArray());
+        string output = Output(FindAllTaps.Append("wait 4").ToArray());
         Assert.Contains("rewarded video hint watched", output);
         Assert.Contains("\"watch_video_count\":2", output);
         Assert.Equal(724, Coins);

@@ -19,12 +19,21 @@ namespace UnityEngine.UI
         private Vector2 prevPosition;
         private Vector2 prevSize;
 
-        public Vector2 normalizedPosition
+        // How far the content reaches past the view.
+        private Vector2 Hidden
         {
             get
             {
                 RectTransform view = viewport != null ? viewport : transform as RectTransform;
-                Vector2 hidden = content.rect.size - view.rect.size;
+                return content.rect.size - view.rect.size;
+            }
+        }
+
+        public Vector2 normalizedPosition
+        {
+            get
+            {
+                Vector2 hidden = Hidden;
                 float x = hidden.x > 0 ? -content.anchoredPosition.x / hidden.x : 0f;
                 float y = hidden.y > 0 ? 1f - content.anchoredPosition.y / hidden.y : 0f;
                 return new Vector2(x, y);
@@ -47,8 +56,7 @@ namespace UnityEngine.UI
                 prevSize = size;
                 onValueChanged.Invoke(normalizedPosition);
             }
-            RectTransform view = viewport != null ? viewport : transform as RectTransform;
-            Vector2 hidden = content.rect.size - view.rect.size;
+            Vector2 hidden = Hidden;
             content.anchoredPosition = new Vector2(Mathf.Clamp(position.x, -Mathf.Max(0f, hidden.x), 0f), Mathf.Clamp(position.y, 0f, Mathf.Max(0f, hidden.y)));
         }
     }
