@@ -55,6 +55,7 @@ public class AddHeartsAnimation : MonoBehaviour {
 	
 		sequence.OnKill(()=>{
 			WalletManager.Instance.AddHearts (hearts);
+			Destroy (gameObject);
 		});	
 		// Runs on unscaled time, so the flight and the credit go ahead while the game is paused.
 		// The nested tweens follow it.

@@ -171,11 +171,15 @@ public abstract class BasePhotoList : MonoBehaviour
     }
 
     /// <summary>
-    /// Cache restore and network success both land here, so one call may append the same page
-    /// twice.
+    /// Cache restore and network success both land here; only the first answer to a request is
+    /// used, so a page is appended once.
     /// </summary>
     protected virtual void OnFeedsSuccess(string data)
     {
+        if (requestState == RequestState.Done)
+        {
+            return;
+        }
         requestState = RequestState.Done;
         loading.gameObject.SetActive(false);
 
@@ -252,10 +256,14 @@ public abstract class BasePhotoList : MonoBehaviour
     public void OnRefreshClick()
     {
         scrollContent.gameObject.SetActive(false);
-        feedModels.Clear();
+        feedModels?.Clear();
         isFilled = false;
         loadedPage = 0;
         totalPages = 0;
+        for (var i = minCellIndex; i < maxCellIndex; i++)
+        {
+            RecycleCell(i);
+        }
         minCellIndex = 0;
         maxCellIndex = 0;
         scrollRect.content.DOAnchorPos(Vector2.zero, 0.5f);
@@ -319,7 +327,7 @@ public abstract class BasePhotoList : MonoBehaviour
             RecycleCell(i);
         }
 
-        for (var i = newMaxCellIndex; i >= minCellIndex && i < maxCellIndex; i++)
+        for (var i = Mathf.Max(newMaxCellIndex, minCellIndex); i < maxCellIndex; i++)
         {
             RecycleCell(i);
         }

@@ -161,6 +161,7 @@ public class ChallengeController : BaseController
         GameEvents.ClickMatchedEvent.RemoveListener(OnMatchedEvent);
         GameEvents.ClickWrongEvent.RemoveListener(OnWrongEvent);
         GameEvents.ChallengeTimeOutEvent.RemoveListener(OnTimeOut);
+        GameEvents.ChallengeTimeLeftEvent.RemoveListener(OnTimeLeft);
         GameEvents.ChallengeReviveEvent.RemoveListener(OnRevive);
         Reg.EventDispatcher.RemoveEventListener<AppEvent<string>>("hintVideoRewarded", OnHintVideoRewarded);
         Reg.EventDispatcher.RemoveEventListener<AppEvent>("hintVideoClosed", OnHintVideoClosed);

@@ -163,7 +163,7 @@ public class ChallengeInitItems : MonoBehaviour, IPointerClickHandler
             Image wrongMark = Instantiate(wrongMarkPrefab, transform);
             wrongMark.transform.position = worldPos; 
             //答错
-            ShowResult();
+            // The fail event runs ShowResult.
             GameEvents.ChallengeFailEvent.Invoke();
         }
 

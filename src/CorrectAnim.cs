@@ -30,6 +30,7 @@ public class CorrectAnim : MonoBehaviour {
 
     public void Play()
     {
+        timeCounter = 0;
         circleImg.fillAmount = 0;
         isStart = true;
     }

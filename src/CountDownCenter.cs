@@ -27,11 +27,11 @@ public class CountDownCenter : MonoBehaviour
     private void Update()
     {
         if (countdownDic == null || countdownDic.Count == 0) return;
-        // Iterates over a copy of the keys because timers remove themselves from the dictionary
-        // during the loop.
+        // Iterates over a copy of the keys because timers remove themselves, or each other, from
+        // the dictionary during the loop; a key removed meanwhile is skipped.
         foreach (string key in countdownDic.Keys.ToList())
         {
-            CountDownTimer observer = countdownDic[key];
+            if (!countdownDic.TryGetValue(key, out CountDownTimer observer)) continue;
             observer.NotifyObserver(() => 
             {
                 countdownDic.Remove(key);

@@ -66,6 +66,7 @@ public class FacebookLogin : BaseLogin
         else
         {
             Debug.Log("Failed to Initialize the Facebook SDK");
+            NotifyError("Failed to Initialize the Facebook SDK");
         }
     }
 
@@ -151,7 +152,7 @@ public class FacebookLogin : BaseLogin
 
     private void HandleProfile(IResult result)
     {
-        if (result != null)
+        if (result != null && string.IsNullOrEmpty(result.Error))
         {
             AccessToken token = AccessToken.CurrentAccessToken;
             IDictionary<string, object> profile = result.ResultDictionary;
@@ -175,7 +176,7 @@ public class FacebookLogin : BaseLogin
         }
         else
         {
-            NotifyError("No IResult!");
+            NotifyError(result == null ? "No IResult!" : result.Error);
         }
         LoadingDialog.EndLoading(false);
     }

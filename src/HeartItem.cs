@@ -49,10 +49,10 @@ public class HeartItem : MonoBehaviour
         // Amplitude grows by 2 per pass: 2, 4, 6, 8, 10.
         shakeX += 2;
         var seq = DOTween.Sequence ();
-		seq.Append (heartImg.rectTransform.DOLocalMove (new Vector2(shakeX, 0), SHAKE_DURATION).SetEase (Ease.InOutQuad));
-		seq.Append (heartImg.rectTransform.DOLocalMove (new Vector2(0, 0), SHAKE_DURATION).SetEase (Ease.Linear));
-		seq.Append (heartImg.rectTransform.DOLocalMove (new Vector2(-shakeX, 0), SHAKE_DURATION).SetEase (Ease.InOutQuad));
-		seq.Append (heartImg.rectTransform.DOLocalMove (new Vector2(0, 0), SHAKE_DURATION).SetEase (Ease.Linear));
+		seq.Append (heartImg.rectTransform.DOLocalMove (originPosition + new Vector2(shakeX, 0), SHAKE_DURATION).SetEase (Ease.InOutQuad));
+		seq.Append (heartImg.rectTransform.DOLocalMove (originPosition, SHAKE_DURATION).SetEase (Ease.Linear));
+		seq.Append (heartImg.rectTransform.DOLocalMove (originPosition + new Vector2(-shakeX, 0), SHAKE_DURATION).SetEase (Ease.InOutQuad));
+		seq.Append (heartImg.rectTransform.DOLocalMove (originPosition, SHAKE_DURATION).SetEase (Ease.Linear));
 		// Recursing from OnComplete runs the passes one after another, not all at once.
 		seq.OnComplete (()=>{
 			BrokenAnim(onComplete, shakeX);

@@ -26,11 +26,6 @@ public class HintButton : MonoBehaviour {
 	void Update() {
 		// Polled every frame, so the badge follows count changes made elsewhere.
 		int freeHintCount = UserStrategy.GetFreeHint ();
-		// A drop from 1 to 0 changes nothing here, and lastFreeHintCount stays 1. The badge keeps
-		// showing 1 until the count rises again.
-		if (lastFreeHintCount == 1 && freeHintCount == 0) {
-			return;
-		}
 		lastFreeHintCount = freeHintCount;
 		if (freeHintCount > 0) {
 			freeHint.gameObject.SetActive (true);

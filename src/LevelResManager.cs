@@ -43,6 +43,7 @@ public class LevelResManager {
         }
 
         JSONNode test = SimpleJSON.JSONNode.LoadFromStream(catchFile);
+        catchFile.Close();
         var levelResConfig = LevelResConfig.Parse(test);
         // The id is always "1", whichever file was loaded.
         levelResConfig.LevelId = "1";

@@ -102,10 +102,10 @@ public class LevelTransitionDialog : Dialog<LevelTransitionContext>
 
     public void PlayGoneAnim(System.Action onComplete)
     {
-        // The fade waits as long again as the panel has been up. Shown 0.8 s ago means the fade
-        // begins 0.8 s from now.
-        float animStartDelta = Time.realtimeSinceStartup - transitionStartTime;
+        // The panel stays up at least as long as the fade. Shown 0.2 s ago means the fade begins
+        // 0.3 s from now; shown longer, it begins at once.
         float duration = 0.5f;
+        float animStartDelta = duration - (Time.realtimeSinceStartup - transitionStartTime);
         
         if (animStartDelta > 0f)
         {

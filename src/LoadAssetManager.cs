@@ -71,17 +71,18 @@ public class LoadAssetManager : Singleton<LoadAssetManager>
         else
         {
             Texture2D texture = DownloadHandlerTexture.GetContent(uwr);
-            if (null != onCompleted)
-            {
-                onCompleted();
-            }
             config.Textures[index % config.Textures.Length] = texture;
             // The guard covers two requests for one URL that were started before either finished.
             if (!picAssetDictionary.ContainsKey(path))
             {
                 picAssetDictionary.Add(path, texture);
             }
+            if (null != onCompleted)
+            {
+                onCompleted();
+            }
         }
+        uwr.Dispose();
     }
 
     /// <summary>

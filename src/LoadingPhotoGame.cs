@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine;
@@ -77,7 +76,7 @@ public class LoadingPhotoGame
                 loaded++;
                 if (loaded == config.Pictures.Count)
                 {
-                    mono.StartCoroutine(Enter(config, onCompleted));
+                    Enter(config, onCompleted);
                 }
             }, () =>
             {
@@ -91,11 +90,10 @@ public class LoadingPhotoGame
     }
 
     /// <summary>
-    /// Waits a frame, since the picture manager reports a download before it stores the texture.
+    /// Runs once every picture's texture is stored in the config.
     /// </summary>
-    private IEnumerator Enter(LevelResConfig config, Action onCompleted)
+    private void Enter(LevelResConfig config, Action onCompleted)
     {
-        yield return null;
         LoadingDialog.EndLoading(false);
         OnlineGameManager.Instance.SetOnlineType(OnlineType.CommonLevle);
         OnlineGameManager.Instance.SetLevelResConfig(config);

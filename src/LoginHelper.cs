@@ -67,16 +67,16 @@ public class LoginHelper
         UserInfo userInfo = GetLoginUserInfo();
         if (userInfo != null)
         {
-            // Only Facebook sessions have their stored profile deleted; for other auth types the
-            // method still returns true but leaves the key in place.
+            // Only Facebook sessions also log out of the SDK; the stored profile is deleted for
+            // every auth type.
             if (userInfo.AuthType == AuthType.Facebook)
             {
                 FacebookLogin login = FacebookLogin.Instance(gameObject);
                 login.Logout();
-                // The stored profile is deleted right away without waiting for the SDK logout,
-                // which may run later inside the init callback.
-                CPlayerPrefs.DeleteKey(PREF_KEY);
             }
+            // The stored profile is deleted right away without waiting for the SDK logout,
+            // which may run later inside the init callback.
+            CPlayerPrefs.DeleteKey(PREF_KEY);
             return true;
         }
         return false;

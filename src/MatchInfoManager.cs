@@ -84,11 +84,14 @@ public class MatchInfoManager : Singleton<MatchInfoManager>
         UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(competitor.Avatar);
         yield return uwr.SendWebRequest();
 
-        // On failure neither the callback nor any error is reported, so a caller waiting on it
-        // never continues.
+        // On failure the image is left as it is, and the callback still runs.
         if (uwr.isNetworkError || uwr.isHttpError)
         {
             Debug.Log(uwr.error);
+            if (null != callback)
+            {
+                callback();
+            }
         }
         else
         {
@@ -105,6 +108,7 @@ public class MatchInfoManager : Singleton<MatchInfoManager>
                 callback();
             }
         }
+        uwr.Dispose();
     }
 
 }

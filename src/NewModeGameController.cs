@@ -167,6 +167,7 @@ public class NewModeGameController : MonoBehaviour
         {
             var go = (GameObject)Instantiate(reduceTimerPrefab, canvas.transform);
         }
+        wrongCount++;
 
         Vibrate();
     }

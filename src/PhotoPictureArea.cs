@@ -14,7 +14,8 @@ public class PhotoPictureArea : PictureArea
     }
 
     /// <summary>
-    /// Fits the image inside this area's size while keeping the texture's aspect ratio.
+    /// Fits a wide image to this area's height and a tall one to its width, keeping the texture's
+    /// aspect ratio.
     /// </summary>
     private void SetProportion(RawImage rawImage)
     {
@@ -28,7 +29,7 @@ public class PhotoPictureArea : PictureArea
         // native height.
         if (nativeSize.x > rt.sizeDelta.y)
         {
-            rt.sizeDelta = new Vector2(originVec.y / (originVec.y / originVec.x), originVec.y);
+            rt.sizeDelta = new Vector2(originVec.y / (nativeSize.y / nativeSize.x), originVec.y);
         }
         else
         {

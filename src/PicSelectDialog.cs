@@ -101,7 +101,7 @@ public class PicSelectDialog : Dialog<PicSelectDialogContext>
     /// <summary>
     /// Gallery picks use the path as returned, with no renaming.
     /// </summary>
-    private void PickImage(int maxSize = 1)
+    private void PickImage(int maxSize = -1)
     {
         NativeGallery.Permission permission = NativeGallery.GetImageFromGallery((path) =>
         {

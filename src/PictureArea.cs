@@ -113,9 +113,8 @@ public class PictureArea : MonoBehaviour, IPointerClickHandler
         Vector2 pivotOffset = rawImage.rectTransform.pivot * rawImage.rectTransform.rect.size;
         Vector2 localPosFromLeftTop = pivotOffset + localPos;
         Vector2 pivot = new Vector2(localPosFromLeftTop.x / rawImage.rectTransform.rect.width, localPosFromLeftTop.y / rawImage.rectTransform.rect.height);
-        // Only the y range is checked here; a pivot outside 0..1 would move the zoom centre off
-        // the image.
-        if (pivot.y > 0 && pivot.y < 1)
+        // A pivot outside 0..1 would move the zoom centre off the image.
+        if (pivot.x > 0 && pivot.x < 1 && pivot.y > 0 && pivot.y < 1)
         {
             isPinching = true;
             blocksClick = true;

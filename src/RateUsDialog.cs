@@ -83,8 +83,6 @@ public class RateUsDialog : Dialog
 	{
         number = 5;
 		PlayedAnim();
-		// Only the five-star pick switches panels; picks of one to four leave whichever panel was
-		// active before.
 		fivePanel.SetActive(true);
 		fourPanel.SetActive(false);
 		lastNumber = 5;
@@ -108,6 +106,9 @@ public class RateUsDialog : Dialog
 
 			anim = true;
 		}
+		// Five stars show the five-star panel; fewer show the four-star one.
+		fivePanel.SetActive(number == 5);
+		fourPanel.SetActive(number < 5);
 			
 
 		for (int i = 0; i < number; i++)

@@ -32,6 +32,7 @@ public class ResDownloadManager
         {
             onCompletedAction.Invoke(www.texture);
         }
+        www.Dispose();
     }
 
     #region 普通下载
@@ -77,8 +78,9 @@ public class ResDownloadManager
 
     public void OnDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
-        // A null argument is treated as success. On failure the temporary file is left behind and
-        // the completion callback is never called.
+        // A null argument is treated as success. On failure the temporary file is deleted and the
+        // completion callback gets a null path.
+        (sender as WebClient)?.Dispose();
         if (e == null || e.Error == null)
         {
             //Completed
@@ -88,6 +90,8 @@ public class ResDownloadManager
         else
         {
             Debug.Log(e.Error.Message);
+            File.Delete(this.localFile + TMP);
+            NotifyCompleted(null);
         }
 
     }

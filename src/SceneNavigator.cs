@@ -43,11 +43,11 @@ public class SceneNavigator
 
     public static void GotoPhotoBattle(MonoBehaviour mono, Action onCompleted = null,Action onError = null)
     {
-        // With no feed list, this starts a BattleMain transition but then still runs LoadEnter
-        // below.
+        // With no feed list, this goes to BattleMain instead.
         if(null == feedModels || feedModels.Count == 0)
         {
             GotoBattleMain();
+            return;
         }
         // The PhotoBattle transition is added after the caller's handler, so it runs only after
         // that handler in the invocation list.

@@ -118,8 +118,8 @@ public class TimeOutDialog : Dialog<TimeOutDialogContext>
 
     protected override bool HandleBackEvent()
     {
-        // Back does not close this dialog; it opens the failure dialog straight away.
-        GoToFailDialog();
+        // Back closes this dialog, then opens the failure dialog, as the close button does.
+        Close(GoToFailDialog);
         return true;
     }
 

@@ -21,7 +21,7 @@ public class UserInfoBar : MonoBehaviour {
     private BasePhotoList playedList;
 
 	/// <summary>
-	/// InitPage never sets this, so it keeps ListType's default until a tab is clicked.
+	/// The tab shown, set by InitPage and by a tab click.
 	/// </summary>
 	private ListType listType;
 
@@ -112,6 +112,7 @@ public class UserInfoBar : MonoBehaviour {
     }
 
 	public void InitPage(ListType type){
+		listType = type;
 		switch (type) {
 		case ListType.Post:
 			PostSelected ();

@@ -1,6 +1,7 @@
 // Each test starts the game as the example does, on a fresh data folder, in an assembly load context of
 // its own, so that no static state of the game or the engine stand-in carries over from another test.
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -86,6 +87,13 @@ public abstract class GameTest : IDisposable
             type = value?.GetType();
         }
         return value;
+    }
+
+    /// <summary>The live component of that type, or null.</summary>
+    protected dynamic Find(string type)
+    {
+        return ((IEnumerable)Value("EngineHost.LiveObjects")).Cast<dynamic>()
+            .Select(go => (object)go.GetComponent(type)).LastOrDefault(c => c != null);
     }
 
     /// <summary>Sets a static or instance member found by a path, e.g. "NativeBilling.AnswerPaid".</summary>

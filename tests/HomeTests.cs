@@ -8,13 +8,6 @@ using Xunit;
 
 public class HomeTests : GameTest
 {
-    /// <summary>The live component of that type, or null.</summary>
-    dynamic Find(string type)
-    {
-        return ((IEnumerable)Value("EngineHost.LiveObjects")).Cast<dynamic>()
-            .Select(go => (object)go.GetComponent(type)).LastOrDefault(c => c != null);
-    }
-
     /// <summary>The music track playing, or "none".</summary>
     string Music
     {

@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -34,16 +36,31 @@ public class OnlineTests : GameTest
         return string.Join("\n", Output(commands).Split('\n').Where(l => l.StartsWith("[native] share:")));
     }
 
+    /// <summary>Puts copies of the first level on the server, as the editors' own.</summary>
+    void AddLevels(int count)
+    {
+        var pictures = (Dictionary<string, byte[]>)Value("GameServer.store.Pictures");
+        object store = Value("GameServer.store");
+        for (int i = 0; i < count; i++)
+        {
+            store.GetType().GetMethod("AddLevel").Invoke(store, new object[] { "1", new[] { pictures["1001_1.png"], pictures["1001_2.png"] }, new JsonArray() });
+        }
+    }
+
     [Fact]
     public void FeedShowsServerLevelsPagesOnScrollingAndALikeIsKept()
     {
-        // A third level, a copy of the first; one level a page. The first page grows the list,
-        // which loads the next; scrolling loads the third.
-        var pictures = (Dictionary<string, byte[]>)Value("GameServer.store.Pictures");
-        object store = Value("GameServer.store");
-        store.GetType().GetMethod("AddLevel").Invoke(store, new object[] { "1", new[] { pictures["1001_1.png"], pictures["1001_2.png"] }, new JsonArray() });
+        // A third level; one level a page. The first page grows the list, which loads the next;
+        // scrolling loads the third.
+        AddLevels(1);
         Set("GameServer.PageSize", 1);
+        // A feed that could not load at first loads on refresh.
+        string server = (string)Value("BaseAPI.BaseUrl");
+        Set("BaseAPI.BaseUrl", "http://127.0.0.1:1");
         Run("call HomeController.OnPhotoBattleClick2", "wait 1");
+        Assert.Contains("retryBtn", Screen);
+        Set("BaseAPI.BaseUrl", server);
+        Run("click refreshBtn", "wait 1");
         Assert.StartsWith("scene: BattleMain", Screen);
         Assert.Equal(2, Count("text authorText: Editor"));
 
@@ -62,6 +79,18 @@ public class OnlineTests : GameTest
         Assert.Contains("text likeText: 1 LIKES", Screen);
         Assert.Contains("\"likeCount\":1,", ServerGet("level/details?id=1003"));
         Assert.Contains("\"likeCount\":0,", ServerGet("level/details?id=1002"));
+    }
+
+    [Fact]
+    public void FeedScrolledDownAndStraightBackHoldsCellsOnlyForTheRowsInView()
+    {
+        AddLevels(14);
+        Run("call HomeController.OnPhotoBattleClick2", "wait 1");
+        int inView = Count("text authorText: Editor");
+        Run("scroll PhotoLevelList 5000", "wait 1", "scroll PhotoLevelList 5000", "wait 1");
+        Assert.Equal(16, (int)Find("PhotoLevelList").feedModels.Count);
+        Run("scroll PhotoLevelList -10000", "wait 1");
+        Assert.Equal(inView, Count("text authorText: Editor"));
     }
 
     [Fact]
@@ -118,14 +147,30 @@ public class OnlineTests : GameTest
         Assert.Contains("text countText: 0/3", Screen);
         Assert.DoesNotContain("PhotoBattleWinDialog", Screen);
 
-        // Next went past the feed's end, so the feed loads anew, each level once.
-        Run("tap PhotoPictureArea -250 -150", "tap PhotoPictureArea 0 100", "tap PhotoPictureArea 300 0", "wait 2", "click homeBtn", "wait 1");
+        // Next went past the feed's end, so the feed loads anew, each level once, though both the
+        // kept answer, now old, and the server's answer come back.
+        Run("tap PhotoPictureArea -250 -150", "tap PhotoPictureArea 0 100", "tap PhotoPictureArea 300 0", "wait 2");
+        foreach (string kept in Directory.GetFiles(Path.Combine(dataPath, "ApiCache")))
+        {
+            File.SetLastWriteTimeUtc(kept, DateTime.UtcNow.AddDays(-1));
+        }
+        Run("click homeBtn", "wait 1");
         Assert.StartsWith("scene: BattleMain", Screen);
         Assert.Equal(2, Count("text authorText: Editor"));
 
         // The played list of the signed-in player shows both levels.
         Run("click profileBtn", "wait 1", "click profileBtn", "click playedBtn", "wait 1");
         Assert.Equal(2, Count("text authorText: Editor"));
+
+        // A level played from that list comes back to it; a tap on its tab, already chosen,
+        // leaves the tabs as they are.
+        Run("call PhotoFeedCell.OnClick", "wait 1", "tap PhotoPictureArea -250 -150", "tap PhotoPictureArea 0 100",
+            "tap PhotoPictureArea 300 0", "wait 2", "click homeBtn", "wait 1");
+        Assert.Contains("buttons: myLevelBtn, playedBtn", Screen);
+        var playedTab = Find("UserInfoBar").GetType().GetField("playedBtn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find("UserInfoBar")).image.rectTransform;
+        playedTab.sizeDelta = Activator.CreateInstance(playedTab.sizeDelta.GetType(), 300f, 80f);
+        Run("click playedBtn");
+        Assert.Equal(80f, (float)playedTab.sizeDelta.y);
     }
 
     [Fact]
@@ -232,5 +277,21 @@ public class OnlineTests : GameTest
         Assert.StartsWith("scene: PhotoBattle", Screen);
         Assert.Equal("1002", Value("SceneNavigator.feedModel.LevelID"));
         Assert.Contains("text countText: 0/3", Screen);
+
+        // A level whose pictures are twice as wide as high shows them so.
+        var texture2D = Value("EngineHost.LiveObjects").GetType().GetElementType().Assembly.GetType("UnityEngine.Texture2D");
+        var wide = (byte[])texture2D.GetMethod("EncodeToPNG").Invoke(Activator.CreateInstance(texture2D, 400, 200), null);
+        object store = Value("GameServer.store");
+        store.GetType().GetMethod("AddLevel").Invoke(store, new object[] { "1", new[] { wide, wide }, new JsonArray() });
+        Run("call DeepLink.OpenLevel 1003", "wait 1");
+        foreach (dynamic go in (IEnumerable)Value("EngineHost.LiveObjects"))
+        {
+            dynamic area = go.GetComponent("PhotoPictureArea");
+            if (area != null && go.activeInHierarchy)
+            {
+                var size = area.rawImage.rectTransform.sizeDelta;
+                Assert.Equal(2f, (float)size.x / (float)size.y, 3);
+            }
+        }
     }
 }

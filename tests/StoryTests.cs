@@ -1,7 +1,6 @@
 // Story levels: the chapter and level lists, playing a level (differences, wrong taps, win, next),
 // hints, pause, time out and relive, played through the example host.
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,13 +14,6 @@ public class StoryTests : GameTest
 
     /// <summary>A tap on each difference.</summary>
     static readonly string[] FindAllTaps = Diffs.Select(d => "tap PictureArea " + d).ToArray();
-
-    /// <summary>The live component of that type, or null.</summary>
-    dynamic Find(string type)
-    {
-        return ((IEnumerable)Value("EngineHost.LiveObjects")).Cast<dynamic>()
-            .Select(go => (object)go.GetComponent(type)).LastOrDefault(c => c != null);
-    }
 
     string[] Buttons => Screen.Split('\n').Last().Substring("buttons: ".Length).Split(", ", StringSplitOptions.RemoveEmptyEntries);
 
@@ -178,6 +170,9 @@ public class StoryTests : GameTest
         PlayFirstLevel();
         Run("call UserStrategy.AddFreeHint 1", "tap PictureArea " + Diffs[0], "wait 5", "call GameController.OnHintClick");
         Assert.Equal(0, Value("UserStrategy.GetFreeHint()"));
+        // The hint button no longer shows a free hint.
+        dynamic badge = Find("HintButton").GetType().GetField("freeHint", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find("HintButton"));
+        Assert.False((bool)badge.gameObject.activeSelf);
         Assert.Equal("250 150", Mark);
         Assert.Equal(2f, Zoom);
         // The zoom centres the hinted difference: a tap at the centre finds it, the mark goes and the picture zooms out.

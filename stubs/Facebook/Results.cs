@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): the results handed to login and Graph API callbacks.
+// Stand-in for the Facebook SDK (Facebook.Unity): the results handed to login and Graph API callbacks, with their error.
 using System.Collections.Generic;
 
 namespace Facebook.Unity
@@ -6,6 +6,8 @@ namespace Facebook.Unity
     public interface IResult
     {
         IDictionary<string, object> ResultDictionary { get; }
+
+        string Error { get; }
     }
 
     public interface ILoginResult : IResult
@@ -24,5 +26,15 @@ namespace Facebook.Unity
         }
 
         public IDictionary<string, object> ResultDictionary { get; private set; }
+
+        // The message of a Graph API style {"error": {"message": ...}} answer, else null.
+        public string Error
+        {
+            get
+            {
+                object error;
+                return ResultDictionary.TryGetValue("error", out error) ? ((IDictionary<string, object>)error)["message"].ToString() : null;
+            }
+        }
     }
 }

@@ -595,7 +595,8 @@ namespace UnityEngine
             return go;
         }
 
-        // Serialized fields of an engine-object type get blank objects; strings, arrays and lists get empty ones.
+        // Serialized fields of an engine-object type get blank objects; strings, and arrays and lists of what the
+        // engine serializes, get empty ones.
         private static void Fill(Component c, List<Type> path)
         {
             foreach (FieldInfo f in Cloner.SerializedFields(c.GetType(), false))
@@ -609,11 +610,11 @@ namespace UnityEngine
                 {
                     f.SetValue(c, "");
                 }
-                else if (ft.IsArray)
+                else if (ft.IsArray && Serializes(ft.GetElementType()))
                 {
                     f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                 }
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Serializes(ft.GetGenericArguments()[0]))
                 {
                     f.SetValue(c, Activator.CreateInstance(ft));
                 }
@@ -622,6 +623,12 @@ namespace UnityEngine
                     f.SetValue(c, Blank(ft, f.Name, c.gameObject, path));
                 }
             }
+        }
+
+        private static bool Serializes(Type type)
+        {
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type.Assembly == typeof(Object).Assembly
+                || Attribute.IsDefined(type, typeof(SerializableAttribute));
         }
 
         private static Object Blank(Type type, string name, GameObject parent, List<Type> path)

@@ -9,7 +9,7 @@ using UnityEngine.Networking;
 namespace UnityEngine
 {
     // A coroutine that yields it waits until the download is done.
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly UnityWebRequest request;
 
@@ -35,6 +35,11 @@ namespace UnityEngine
                 }
                 return tex;
             }
+        }
+
+        public void Dispose()
+        {
+            request.Dispose();
         }
     }
 
