@@ -16,7 +16,6 @@ public class HintButton : MonoBehaviour {
 	private Image videoImage;
 
 	private Sequence seq;
-	private int lastFreeHintCount;
 
 	// Use this for initialization
 	void Start () {
@@ -26,7 +25,6 @@ public class HintButton : MonoBehaviour {
 	void Update() {
 		// Polled every frame, so the badge follows count changes made elsewhere.
 		int freeHintCount = UserStrategy.GetFreeHint ();
-		lastFreeHintCount = freeHintCount;
 		if (freeHintCount > 0) {
 			freeHint.gameObject.SetActive (true);
 			freeHintText.text = freeHintCount.ToString ();

@@ -83,8 +83,6 @@ public class RateUsDialog : Dialog
 	{
         number = 5;
 		PlayedAnim();
-		fivePanel.SetActive(true);
-		fourPanel.SetActive(false);
 		lastNumber = 5;
 	}
    

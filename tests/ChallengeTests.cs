@@ -3,7 +3,6 @@ using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -44,10 +43,6 @@ public class ChallengeTests : GameTest, IDisposable
         return found;
     }
 
-    static object Field(object target, string name)
-    {
-        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-    }
 
     // Taps the round's answer tile, or a point dx beside it.
     void TapAnswer(float dx = 0)

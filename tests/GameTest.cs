@@ -96,6 +96,12 @@ public abstract class GameTest : IDisposable
             .Select(go => (object)go.GetComponent(type)).LastOrDefault(c => c != null);
     }
 
+    /// <summary>The value of an object's field, private or not.</summary>
+    protected static object Field(object target, string name)
+    {
+        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    }
+
     /// <summary>Sets a static or instance member found by a path, e.g. "NativeBilling.AnswerPaid".</summary>
     protected void Set(string path, object newValue)
     {

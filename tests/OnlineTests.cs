@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -36,14 +35,14 @@ public class OnlineTests : GameTest
         return string.Join("\n", Output(commands).Split('\n').Where(l => l.StartsWith("[native] share:")));
     }
 
-    /// <summary>Puts copies of the first level on the server, as the editors' own.</summary>
-    void AddLevels(int count)
+    /// <summary>Puts levels on the server, as the editors' own: copies of the first level, or with this picture on both halves.</summary>
+    void AddLevels(int count, byte[] picture = null)
     {
         var pictures = (Dictionary<string, byte[]>)Value("GameServer.store.Pictures");
         object store = Value("GameServer.store");
         for (int i = 0; i < count; i++)
         {
-            store.GetType().GetMethod("AddLevel").Invoke(store, new object[] { "1", new[] { pictures["1001_1.png"], pictures["1001_2.png"] }, new JsonArray() });
+            store.GetType().GetMethod("AddLevel").Invoke(store, new object[] { "1", new[] { picture ?? pictures["1001_1.png"], picture ?? pictures["1001_2.png"] }, new JsonArray() });
         }
     }
 
@@ -167,7 +166,7 @@ public class OnlineTests : GameTest
         Run("call PhotoFeedCell.OnClick", "wait 1", "tap PhotoPictureArea -250 -150", "tap PhotoPictureArea 0 100",
             "tap PhotoPictureArea 300 0", "wait 2", "click homeBtn", "wait 1");
         Assert.Contains("buttons: myLevelBtn, playedBtn", Screen);
-        var playedTab = Find("UserInfoBar").GetType().GetField("playedBtn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find("UserInfoBar")).image.rectTransform;
+        var playedTab = ((dynamic)Field(Find("UserInfoBar"), "playedBtn")).image.rectTransform;
         playedTab.sizeDelta = Activator.CreateInstance(playedTab.sizeDelta.GetType(), 300f, 80f);
         Run("click playedBtn");
         Assert.Equal(80f, (float)playedTab.sizeDelta.y);
@@ -280,9 +279,7 @@ public class OnlineTests : GameTest
 
         // A level whose pictures are twice as wide as high shows them so.
         var texture2D = Value("EngineHost.LiveObjects").GetType().GetElementType().Assembly.GetType("UnityEngine.Texture2D");
-        var wide = (byte[])texture2D.GetMethod("EncodeToPNG").Invoke(Activator.CreateInstance(texture2D, 400, 200), null);
-        object store = Value("GameServer.store");
-        store.GetType().GetMethod("AddLevel").Invoke(store, new object[] { "1", new[] { wide, wide }, new JsonArray() });
+        AddLevels(1, (byte[])texture2D.GetMethod("EncodeToPNG").Invoke(Activator.CreateInstance(texture2D, 400, 200), null));
         Run("call DeepLink.OpenLevel 1003", "wait 1");
         foreach (dynamic go in (IEnumerable)Value("EngineHost.LiveObjects"))
         {

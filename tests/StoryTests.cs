@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -26,7 +25,7 @@ public class StoryTests : GameTest
         ? FormattableString.Invariant($"{(float)((dynamic)m).transform.anchoredPosition.x} {(float)((dynamic)m).transform.anchoredPosition.y}") : "none";
 
     bool HintVideoOnEnd => Find("GameController") is object c
-        && (bool)c.GetType().GetField("shouldPlayHintVideoOnEnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+        && (bool)Field(c, "shouldPlayHintVideoOnEnd");
 
     float Zoom => (float)Find("PictureArea").rawImage.rectTransform.localScale.x;
 
@@ -171,7 +170,7 @@ public class StoryTests : GameTest
         Run("call UserStrategy.AddFreeHint 1", "tap PictureArea " + Diffs[0], "wait 5", "call GameController.OnHintClick");
         Assert.Equal(0, Value("UserStrategy.GetFreeHint()"));
         // The hint button no longer shows a free hint.
-        dynamic badge = Find("HintButton").GetType().GetField("freeHint", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find("HintButton"));
+        dynamic badge = Field(Find("HintButton"), "freeHint");
         Assert.False((bool)badge.gameObject.activeSelf);
         Assert.Equal("250 150", Mark);
         Assert.Equal(2f, Zoom);
