@@ -16,10 +16,10 @@ public class CutPicDialog :Dialog<CutPicDialogContext>
     public static void ShowDialog(string picUrl,Action<Texture> onCompleted)
     {
         var dialogName = nameof(CutPicDialog);
-        CutPicDialogContext createPuzzleStep1DialogContext = new CutPicDialogContext();
-        createPuzzleStep1DialogContext.picUrl = picUrl;
-        createPuzzleStep1DialogContext.onCompleted = onCompleted;
-        DialogUtil.ShowDialogWithContext(dialogName, createPuzzleStep1DialogContext);
+        CutPicDialogContext context = new CutPicDialogContext();
+        context.picUrl = picUrl;
+        context.onCompleted = onCompleted;
+        DialogUtil.ShowDialogWithContext(dialogName, context);
     }
 
     private void Start()
@@ -74,16 +74,16 @@ public class CutPicDialog :Dialog<CutPicDialogContext>
     private void PicSizeLimit(RawImage image)
     {
         Vector2 picSize = image.rectTransform.sizeDelta;
-        float maxW = Screen.height;
+        float maxSide = Screen.height;
         Vector2 minSize = new Vector2(1024, 700);
-        if (picSize.x > maxW)
+        if (picSize.x > maxSide)
         {
-            image.rectTransform.sizeDelta = new Vector2(maxW, picSize.y * maxW / picSize.x);
+            image.rectTransform.sizeDelta = new Vector2(maxSide, picSize.y * maxSide / picSize.x);
             picSize = image.rectTransform.sizeDelta;
         }
-        if(picSize.y > maxW)
+        if(picSize.y > maxSide)
         {
-            image.rectTransform.sizeDelta = new Vector2(picSize.x * maxW / picSize.y,maxW);
+            image.rectTransform.sizeDelta = new Vector2(picSize.x * maxSide / picSize.y,maxSide);
             picSize = image.rectTransform.sizeDelta;
         }
         if (picSize.x < minSize.x)

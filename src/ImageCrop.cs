@@ -36,8 +36,8 @@ public class ImageCrop : MonoBehaviour {
 
     System.Collections.IEnumerator CropAndSave(string savePath ,Action<string> onCropComplete) {
         Debug.Log("CropAndSave staring...");
-        var test = false;
-        while (!test) {
+        var done = false;
+        while (!done) {
             Debug.Log("CropAndSave yield return null ------- ");
             // Waits one frame before reading the texture, so the work never runs in the same frame
             // it was requested; the loop body runs only once.
@@ -55,7 +55,7 @@ public class ImageCrop : MonoBehaviour {
             File.WriteAllBytes(savePath, png);
             Debug.Log("CropAndSave Complete!");
             onCropComplete?.Invoke(savePath);
-            test = true;
+            done = true;
         }
     }
 
@@ -79,8 +79,8 @@ public class ImageCrop : MonoBehaviour {
             factor = (float)targetWidth/sourceWidth;
             yOffset = (int)((sourceHeight - sourceWidth / targetAspect) * 0.5f);
         }
-        Color32[] data = source.GetPixels32();
-        Color32[] data2 = new Color32[targetWidth * targetHeight];
+        Color32[] sourcePixels = source.GetPixels32();
+        Color32[] targetPixels = new Color32[targetWidth * targetHeight];
         for (int y = 0; y < targetHeight; y++)
         {
             for (int x = 0; x < targetWidth; x++)
@@ -91,18 +91,18 @@ public class ImageCrop : MonoBehaviour {
                     Mathf.Clamp(xOffset + x/factor, 0, sourceWidth - 1), 
                     Mathf.Clamp(yOffset + y/factor, 0, sourceHeight - 1));
                 // BiLinear filter
-                var c1 = data[Mathf.FloorToInt(p.x) + sourceWidth*Mathf.FloorToInt(p.y)];
-                var c2 = data[Mathf.FloorToInt(p.x) + sourceWidth*Mathf.CeilToInt(p.y)];
-                var c3 = data[Mathf.CeilToInt(p.x) + sourceWidth*Mathf.FloorToInt(p.y)];
-                var c4 = data[Mathf.CeilToInt(p.x) + sourceWidth*Mathf.CeilToInt(p.y)];
+                var c1 = sourcePixels[Mathf.FloorToInt(p.x) + sourceWidth*Mathf.FloorToInt(p.y)];
+                var c2 = sourcePixels[Mathf.FloorToInt(p.x) + sourceWidth*Mathf.CeilToInt(p.y)];
+                var c3 = sourcePixels[Mathf.CeilToInt(p.x) + sourceWidth*Mathf.FloorToInt(p.y)];
+                var c4 = sourcePixels[Mathf.CeilToInt(p.x) + sourceWidth*Mathf.CeilToInt(p.y)];
                 // The fractional parts weight the four neighbours: y between rows, then x between
                 // columns.
                 var f = new Vector2(Mathf.Repeat(p.x, 1f), Mathf.Repeat(p.y, 1f));
-                data2[x + y*targetWidth] = Color.Lerp(Color.Lerp(c1, c2, f.y), Color.Lerp(c3, c4, f.y), f.x);
+                targetPixels[x + y*targetWidth] = Color.Lerp(Color.Lerp(c1, c2, f.y), Color.Lerp(c3, c4, f.y), f.x);
             }
         }
         var output = new Texture2D(targetWidth, targetHeight);
-        output.SetPixels32(data2);
+        output.SetPixels32(targetPixels);
         // Apply(true) also builds mipmaps for the new texture.
         output.Apply(true);
         return output;    

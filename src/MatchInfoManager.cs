@@ -12,7 +12,7 @@ public class MatchInfoManager : Singleton<MatchInfoManager>
     /// <summary>
     /// 用户信息缓存
     /// </summary>
-    Dictionary<Competitor, Sprite> ComparerPhoto;
+    Dictionary<Competitor, Sprite> competitorPhotos;
 
     /// <summary>
     /// 当前用户信息
@@ -22,7 +22,7 @@ public class MatchInfoManager : Singleton<MatchInfoManager>
     public MatchInfoManager()
     {
         Init();
-        ComparerPhoto = new Dictionary<Competitor, Sprite>();
+        competitorPhotos = new Dictionary<Competitor, Sprite>();
     }
 
     BattleUsersInfo battleUsersInfo;
@@ -62,7 +62,7 @@ public class MatchInfoManager : Singleton<MatchInfoManager>
     {
         // Lookup uses Competitor equality, so without an equality override only the same instance
         // hits the cache.
-        if(ComparerPhoto.TryGetValue(competitor, out Sprite sprite))
+        if(competitorPhotos.TryGetValue(competitor, out Sprite sprite))
         {
             image.sprite = sprite;
             if (null != callback)
@@ -99,9 +99,9 @@ public class MatchInfoManager : Singleton<MatchInfoManager>
             // Pivot Vector2.zero sets the pivot at the bottom-left corner.
             Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             image.sprite = sprite;
-            if (!ComparerPhoto.ContainsKey(competitor))
+            if (!competitorPhotos.ContainsKey(competitor))
             {
-                ComparerPhoto.Add(competitor, sprite);
+                competitorPhotos.Add(competitor, sprite);
             }
             if (null != callback)
             {

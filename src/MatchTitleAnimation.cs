@@ -8,13 +8,13 @@ public class MatchTitleAnimation : MonoBehaviour {
     public float tiemr = 0.4f;
     private int index;
     private string title;
-    private string[] arr;
+    private string[] suffixes;
     private string[] titleText;
     // Use this for initialization
     void Start () {
         titleInfo = GetComponent<Text> ();
         title = titleInfo.text;
-        arr = new string[] { ".", "..", "...", "" };
+        suffixes = new string[] { ".", "..", "...", "" };
         StartCoroutine ("Timer");
     }
     IEnumerator Timer () {
@@ -22,7 +22,7 @@ public class MatchTitleAnimation : MonoBehaviour {
             yield return new WaitForSeconds (tiemr);
             // Cycles ".", "..", "...", then no suffix; the pre-increment shows "." first after one
             // tick, and the modulo keeps the index in range.
-            titleInfo.text = title + arr[++index % arr.Length];
+            titleInfo.text = title + suffixes[++index % suffixes.Length];
         }
     }
     

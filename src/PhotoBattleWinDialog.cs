@@ -71,9 +71,9 @@ public class PhotoBattleWinDialog : Dialog<PhotoBattleWinContext>
 
         SceneNavigator.GotoPhotoBattle(this, () =>
         {
-            ListModel lm = Singleton<OnlineGameManager>.Instance.GetListData();
-            if (lm != null)
-                lm.enterIndex++;
+            ListModel listModel = Singleton<OnlineGameManager>.Instance.GetListData();
+            if (listModel != null)
+                listModel.enterIndex++;
             
             Close();
         });

@@ -49,7 +49,7 @@ public class PhotoEditorController : BaseController
         sendBtn.onClick.AddListener(OnSendClick);
         setStepInfo += SetStepInfo;
         GameEvents.AnswerBuildEvent.AddListener(ShowSendBtn);
-        GameEvents.AnswerRemoveEvent.AddListener(RemoveAnswer);
+        GameEvents.AnswerRemoveEvent.AddListener(OnAnswerRemoved);
     }
 
     private void OnDestroy()
@@ -57,7 +57,7 @@ public class PhotoEditorController : BaseController
         // The whole delegate is set to null, which also drops any other subscribers.
         setStepInfo = null;
         GameEvents.AnswerBuildEvent.RemoveListener(ShowSendBtn);
-        GameEvents.AnswerRemoveEvent.RemoveListener(RemoveAnswer);
+        GameEvents.AnswerRemoveEvent.RemoveListener(OnAnswerRemoved);
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ public class PhotoEditorController : BaseController
     #endregion
 
 
-    void ShowSendBtn(Vector2 temp)
+    void ShowSendBtn(Vector2 point)
     {
         sendBtn.image.sprite = sendEnableSprite;
     }
@@ -106,7 +106,7 @@ public class PhotoEditorController : BaseController
     /// <summary>
     /// The button goes back to the start sprite only after the last answer is removed.
     /// </summary>
-    void RemoveAnswer(int i)
+    void OnAnswerRemoved(int index)
     {
         if(answerBuild.answers.Count <= 0)
         {

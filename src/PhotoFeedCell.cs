@@ -94,7 +94,7 @@ public class PhotoFeedCell : MonoBehaviour {
         UserFav.Instance.SaveLikesAndUpload(feedModel.LevelID, this.gameObject);
     }
 
-    public void HightLightLike()
+    public void HighlightLike()
     {
         likeText.color = Color.red;
     }

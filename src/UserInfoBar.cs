@@ -96,9 +96,9 @@ public class UserInfoBar : MonoBehaviour {
 	/// </summary>
 	private void ChangeBtnSprite()
 	{
-		var itemTemp = myLevelBtn.image.sprite;
+		var spriteTemp = myLevelBtn.image.sprite;
 		myLevelBtn.image.sprite = playedBtn.image.sprite;
-		playedBtn.image.sprite = itemTemp;
+		playedBtn.image.sprite = spriteTemp;
 		// With a centred pivot this keeps both bottom edges fixed. For heights 100 and 80 the
 		// offset is 20, and myLevelBtn shrinks to 80 and moves down 10.
 		float heightOffset = myLevelBtn.image.rectTransform.sizeDelta.y - playedBtn.image.rectTransform.sizeDelta.y;

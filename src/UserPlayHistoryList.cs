@@ -27,6 +27,6 @@ public class UserPlayHistoryList : BasePhotoList
     protected override void ElementInit(PhotoFeedCellContainer cellContainer, PhotoFeedModel levelCellInfo,int index)
     {
         base.ElementInit(cellContainer, levelCellInfo,index);
-        cellContainer.Element.HightLightLike();
+        cellContainer.Element.HighlightLike();
     }
 }

@@ -18,6 +18,6 @@ public class UserPostsList : BasePhotoList
     protected override void ElementInit(PhotoFeedCellContainer cellContainer, PhotoFeedModel levelCellInfo,int index)
     {
         base.ElementInit(cellContainer, levelCellInfo,index);
-        cellContainer.Element.HightLightLike();
+        cellContainer.Element.HighlightLike();
     }
 }
