@@ -338,8 +338,7 @@ public abstract class BasePhotoList : MonoBehaviour
             // Indexes already in the old window keep their cell and only get new data.
             if (i < minCellIndex || i >= maxCellIndex)
             {
-                var cellElement = GetCellElement(i);
-                cellContainer.Element = cellElement;
+                cellContainer.Element = GetCellElement(i);
             }
             var feedModel = feedModels[i];
             ElementInit(cellContainer, feedModel,i);
@@ -369,14 +368,10 @@ public abstract class BasePhotoList : MonoBehaviour
 
     private void CalculateVisibleRowRange()
     {
-        var viewHeight = 0.0f;
-
-        var viewportRect = scrollRect.viewport.rect;
-        viewHeight = viewportRect.height;
+        var viewHeight = scrollRect.viewport.rect.height;
 
 
         var offsetY = scrollRect.content.anchoredPosition.y;
-        var contentHeight = scrollRect.content.rect.height;
 
         // Row indexes come from scroll offset and row pitch; max adds one so a partly visible row
         // is included.

@@ -113,8 +113,7 @@ public class BattleMainController : BaseController
         // IDs are filled only once; later responses are ignored while the list is non-empty.
         if (LoginHelper.UploadUserIDs.Count > 0)
             return;
-        var content = JSONNode.Parse(data);
-        JSONArray list = content["data"]["lists"].AsArray;
+        JSONArray list = JSONNode.Parse(data)["data"]["lists"].AsArray;
         for (int i = 0; i < list.Count; i++)
         {
             LoginHelper.UploadUserIDs.Add(list[i]["userId"]);

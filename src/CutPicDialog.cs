@@ -75,7 +75,7 @@ public class CutPicDialog :Dialog<CutPicDialogContext>
     {
         Vector2 picSize = image.rectTransform.sizeDelta;
         float maxSide = Screen.height;
-        Vector2 minSize = new Vector2(1024, 700);
+        Vector2 minSize = new Vector2(ImageCrop.W, ImageCrop.H);
         if (picSize.x > maxSide)
         {
             image.rectTransform.sizeDelta = new Vector2(maxSide, picSize.y * maxSide / picSize.x);

@@ -20,8 +20,7 @@ public class FacebookLogin : BaseLogin
     {
         // Adds a new component on every call, so repeated calls on the same object stack several
         // FacebookLogin components.
-        var login = gameObject.AddComponent<FacebookLogin>();
-        return login;
+        return gameObject.AddComponent<FacebookLogin>();
     }
 
     public override void Login()
@@ -126,8 +125,7 @@ public class FacebookLogin : BaseLogin
         // Any result without a logged-in session, including errors, is reported as a cancellation.
         if (FB.IsLoggedIn)
         {
-            AccessToken token = AccessToken.CurrentAccessToken;
-            Debug.Log(token.UserId);
+            Debug.Log(AccessToken.CurrentAccessToken.UserId);
             RequestProfile();
         }
         else

@@ -13,8 +13,8 @@ public class ImageCrop : MonoBehaviour {
 
     private RawImage rawImage;
 
-    private int width = 1024;
-    private int height = 700;
+    private int width = W;
+    private int height = H;
     
     // Use this for initialization
     void Start () {

@@ -119,8 +119,7 @@ public class LoadAssetManager : Singleton<LoadAssetManager>
     /// <param name="height">Height.</param>
     public Texture2D CutForSquare(Texture2D texture, int width, int height)
     {
-        Texture2D t = new Texture2D(width, width);
-        return t;
+        return new Texture2D(width, width);
     }
 
     /// <summary>

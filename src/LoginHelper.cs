@@ -32,8 +32,7 @@ public class LoginHelper
     {
         // A missing key gives null, which Parse turns into a null user, meaning nobody is logged
         // in.
-        string jsonStr = CPlayerPrefs.GetString(PREF_KEY, null);
-        return UserInfo.Parse(jsonStr);
+        return UserInfo.Parse(CPlayerPrefs.GetString(PREF_KEY, null));
     }
 
     /// <summary>
@@ -42,8 +41,7 @@ public class LoginHelper
     /// <returns><c>true</c>, if logged in was ised, <c>false</c> otherwise.</returns>
     public static bool IsLoggedIn()
     {
-        UserInfo userInfo = GetLoginUserInfo();
-        return userInfo != null;
+        return GetLoginUserInfo() != null;
     }
 
     /// <summary>
@@ -71,8 +69,7 @@ public class LoginHelper
             // every auth type.
             if (userInfo.AuthType == AuthType.Facebook)
             {
-                FacebookLogin login = FacebookLogin.Instance(gameObject);
-                login.Logout();
+                FacebookLogin.Instance(gameObject).Logout();
             }
             // The stored profile is deleted right away without waiting for the SDK logout,
             // which may run later inside the init callback.
