@@ -16,15 +16,15 @@ public class AddCoinsAnimation : MonoBehaviour
     /// The wallet gets the coins at once; the flight only shows them arriving, and the object goes
     /// when the last icon lands.
     /// </summary>
-    public static void AddCoins(int coins, Vector3 from, bool caclCoinNum = true)
+    public static void AddCoins(int coins, Vector3 from, bool calcCoinNum = true)
     {
         WalletManager.Instance.AddCoins(coins);
 
         AddCoinsAnimation animRc = Resources.Load<AddCoinsAnimation>("Dialogs/AddCoinsAnimation");
         AddCoinsAnimation anim = Instantiate(animRc) as AddCoinsAnimation;
         anim.GetComponent<Canvas>().worldCamera = Camera.main;
-        // With caclCoinNum false, one icon flies per coin.
-        int numAnimCoins = caclCoinNum ? CalculateAnimCoins(coins) : coins;
+        // With calcCoinNum false, one icon flies per coin.
+        int numAnimCoins = calcCoinNum ? CalculateAnimCoins(coins) : coins;
         anim.PlayCoinsAnimation(from, numAnimCoins);
     }
 

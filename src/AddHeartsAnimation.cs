@@ -62,22 +62,22 @@ public class AddHeartsAnimation : MonoBehaviour {
 		sequence.SetUpdate (true);	
 	}
 	
-	public static void AddHearts(int hearts, Vector3 from, bool caclCoinNum = true){
+	public static void AddHearts(int hearts, Vector3 from, bool calcHeartNum = true){
 		AddHeartsAnimation animRc = Resources.Load<AddHeartsAnimation> ("Dialogs/AddHeartsAnimation");
 		AddHeartsAnimation anim = Instantiate (animRc) as AddHeartsAnimation;
 		anim.GetComponent<Canvas> ().worldCamera = Camera.main;
-		// With caclCoinNum false, exactly `hearts` icons are animated.
-		int realAnimHearts = caclCoinNum ? CalculateAnimHearts (hearts) : hearts;
+		// With calcHeartNum false, exactly `hearts` icons are animated.
+		int realAnimHearts = calcHeartNum ? CalculateAnimHearts (hearts) : hearts;
 		
 		anim.PlayHeartsAnimation (hearts, from, realAnimHearts);	
 	}
 
-	public static void AddHearts(int hearts, Vector3 from, int coinMultiplier){
+	public static void AddHearts(int hearts, Vector3 from, int heartMultiplier){
 		AddHeartsAnimation animRc = Resources.Load<AddHeartsAnimation> ("Dialogs/AddHeartsAnimation");
 		AddHeartsAnimation anim = Instantiate (animRc) as AddHeartsAnimation;
 		anim.GetComponent<Canvas> ().worldCamera = Camera.main;
 		// The multiplier changes only how many icons fly, not the amount credited.
-		int realAnimHearts = CalculateAnimHearts (hearts) * coinMultiplier;
+		int realAnimHearts = CalculateAnimHearts (hearts) * heartMultiplier;
 		anim.PlayHeartsAnimation (hearts, from, realAnimHearts);
 	}
 

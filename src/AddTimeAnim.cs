@@ -20,9 +20,9 @@ public class AddTimeAnim : MonoBehaviour {
 	{
 		GameObject pb = Resources.Load <GameObject>("Prefabs/AddTime");
 		pb = GameObject.Instantiate(pb,parent);
-		AddTimeAnim s = pb.GetComponent<AddTimeAnim>();
-		s.Play(extraTime,onComplete);
-		return s;
+		AddTimeAnim anim = pb.GetComponent<AddTimeAnim>();
+		anim.Play(extraTime,onComplete);
+		return anim;
 	}
 	
 	//动画

@@ -4,7 +4,7 @@ using System.Linq;
 public class AnswerController : MonoBehaviour
 {
 	public GameObject[] answers;
-    private int startIndex;
+    private int currentIndex;
 
 	// Use this for initialization
 	void Start ()
@@ -20,8 +20,8 @@ public class AnswerController : MonoBehaviour
 			answers[i].SetActive(false);
 		}
 
-        startIndex = 0;
-		answers[startIndex].SetActive(true);
+        currentIndex = 0;
+		answers[currentIndex].SetActive(true);
 	}
 	
 	public bool nextAnswer()
@@ -33,17 +33,17 @@ public class AnswerController : MonoBehaviour
         return false;
       }
 
-      if (startIndex < answers.Length)
+      if (currentIndex < answers.Length)
       {
-		answers[startIndex].SetActive(false);
+		answers[currentIndex].SetActive(false);
       }
 		// Wraps to the first answer after the last, so with 3 answers the order is 0, 1, 2, 0.
-		startIndex++;
-		if(startIndex >= answers.Length)
+		currentIndex++;
+		if(currentIndex >= answers.Length)
 		{
-			startIndex = 0;
+			currentIndex = 0;
 		}
-		answers[startIndex].SetActive(true);
+		answers[currentIndex].SetActive(true);
         return true;
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class ArrowAnimation : MonoBehaviour
 {
     [SerializeField] private float tiemr;
-    private Image[] arr;
+    private Image[] arrows;
     private Image currenSprite;
     private int index = 0;
     private float darkAlpha = 0.5f;
@@ -13,8 +13,8 @@ public class ArrowAnimation : MonoBehaviour
     void Start()
     {
         // Needs at least one child Image, or the modulo in Timer divides by zero.
-        arr = transform.GetComponentsInChildren<Image>();
-        foreach (Image image in arr)
+        arrows = transform.GetComponentsInChildren<Image>();
+        foreach (Image image in arrows)
         {
             image.SetAlpha(darkAlpha);
         }
@@ -28,8 +28,8 @@ public class ArrowAnimation : MonoBehaviour
             yield return new WaitForSeconds(tiemr);
             // Dims the lit arrow and lights the next. The modulo wraps the index, so arrows cycle
             // in child order.
-            arr[index % arr.Length].SetAlpha(darkAlpha);
-            arr[++index % arr.Length].SetAlpha(1);
+            arrows[index % arrows.Length].SetAlpha(darkAlpha);
+            arrows[++index % arrows.Length].SetAlpha(1);
         }
 
     }

@@ -149,7 +149,7 @@ public class BaseGameController : BaseController
         if (UserStrategy.GetFreeHint() > 0)
         {
             immediateHint = true;
-            UserStrategy.CosumeFreeHint();
+            UserStrategy.ConsumeFreeHint();
             ShowHint(true);
             return;
         }

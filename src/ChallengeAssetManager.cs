@@ -63,21 +63,21 @@ public class ChallengeAssetManager : Singleton<ChallengeAssetManager>
     /// <returns>The items.</returns>
     public Image SpawnItems(Transform parent)
     {
-        Image go;
+        Image image;
         // Taking index 0 and removing it shifts the list, so reuse follows first-in, first-out
         // order.
         if (challengeCloseList.Count == 0)
         {
-            go = GameObject.Instantiate(item, parent);
+            image = GameObject.Instantiate(item, parent);
         }
         else
         {
-            go = challengeCloseList[0];
+            image = challengeCloseList[0];
             challengeCloseList.RemoveAt(0);
-            go.transform.SetParent(parent);
+            image.transform.SetParent(parent);
         }
-        challengeOpenList.Add(go);
-        return go;
+        challengeOpenList.Add(image);
+        return image;
     }
 
     /// <summary>
@@ -87,9 +87,9 @@ public class ChallengeAssetManager : Singleton<ChallengeAssetManager>
     {
         for (int i = 0; i < challengeOpenList.Count; i++)
         {
-            var go = challengeOpenList[i];
-            go.transform.SetParent(Parent);
-            challengeCloseList.Add(go);
+            var image = challengeOpenList[i];
+            image.transform.SetParent(Parent);
+            challengeCloseList.Add(image);
         }
         challengeOpenList.Clear();
     }

@@ -89,7 +89,7 @@ public class ChallengeController : BaseController
     // Use this for initialization
     void Start()
     {
-        ReadSorce();
+        ReadScore();
         // challengeType is static and must be set before this scene starts, or the lookup finds no
         // entry.
         config = ChallengeConfig[challengeType];
@@ -202,7 +202,7 @@ public class ChallengeController : BaseController
         // new level is in place.
         challengeTimer.Pause();
         score++;
-        SaveSorce();
+        SaveScore();
         ScoreText.text = "SCORE: " + score;
         LoadNextLevel();
     }
@@ -393,7 +393,7 @@ public class ChallengeController : BaseController
         }
     }
 
-    private void ReadSorce()
+    private void ReadScore()
     {
         switch (challengeType)
         {
@@ -408,7 +408,7 @@ public class ChallengeController : BaseController
         }
     }
 
-    private void SaveSorce()
+    private void SaveScore()
     {
         // Best score is written only when beaten, under a separate key per challenge type.
         if (score > bestScore)
@@ -435,12 +435,12 @@ public class ChallengeController : BaseController
     /// </summary>
     private void RewardCallBack(Vector3 targetPos)
     {
-        string val = CPlayerPrefs.GetString("challenge_reward_time");
+        string lastTimeText = CPlayerPrefs.GetString("challenge_reward_time");
         int count = 0;
-        if (!String.IsNullOrEmpty(val))
+        if (!String.IsNullOrEmpty(lastTimeText))
         {
             count = CPlayerPrefs.GetInt("challenge_reward_count", 0);
-            DateTime lastTime = DateTime.Parse(val);
+            DateTime lastTime = DateTime.Parse(lastTimeText);
             if (lastTime.Date < DateTime.Now.Date)
             {
                 count = 0;

@@ -28,7 +28,7 @@ public class ChallengeInitItems : MonoBehaviour, IPointerClickHandler
 
     private Sprite option_other;
     private Image answerImage;
-    private Action _action;
+    private Action rowShiftAction;
     private bool isEnding = false;
 
     private Vector2 size;
@@ -76,13 +76,13 @@ public class ChallengeInitItems : MonoBehaviour, IPointerClickHandler
 
         // Rows overlap by coverSize, so each row adds only 70% of a tile height. With a height of
         // 1000 and 300 tiles that is 1000 / 210 = 4.76, which rounds up to 5 rows.
-        int h = FloatToInt(rect.sizeDelta.y / (size.y * (1.0f - coverSize)));
+        int row = FloatToInt(rect.sizeDelta.y / (size.y * (1.0f - coverSize)));
 
-        int itemCount = column * h;
+        int itemCount = column * row;
 
         // GetKey loops forever unless some key in [column, count - column) passes the edge filter,
         // so very narrow grids would hang here.
-        int correctKey = GetKey(column, h, itemCount);
+        int correctKey = GetKey(column, row, itemCount);
               
         LoadChallengeItem(itemCount, column, size, correctKey);
          
@@ -91,15 +91,15 @@ public class ChallengeInitItems : MonoBehaviour, IPointerClickHandler
         Timer.Schedule(0f, () =>
         {
             layout.enabled = false;
-            if (_action != null)
+            if (rowShiftAction != null)
             {
-                _action();
+                rowShiftAction();
             }         
             //反馈精确大小
             if (answerImage != null)
             {
                 // The hit target follows the answer tile only after the row shifts, so this must
-                // run after _action.
+                // run after rowShiftAction.
                 answer.transform.position = answerImage.transform.position;
                 answerImage.rectTransform.sizeDelta = GetOptionSize(option_answer.bounds.size) * scaleValue;
             }
@@ -220,11 +220,11 @@ public class ChallengeInitItems : MonoBehaviour, IPointerClickHandler
 
                 // Odd rows shift left by half a tile. Every row after the first moves up by
                 // coverSize of a tile height per row index, which makes rows overlap.
-                int offect = ((i / column) % 2) != 0 ? (int)(size.x / 2) : 0;
+                int offset = ((i / column) % 2) != 0 ? (int)(size.x / 2) : 0;
 
                 // Queued rather than applied now because the grid layout would overwrite positions
                 // while it is enabled. The lambda captures per-iteration locals.
-                _action += () => optionImage.rectTransform.anchoredPosition = new Vector2(optionImage.rectTransform.anchoredPosition.x - offect,
+                rowShiftAction += () => optionImage.rectTransform.anchoredPosition = new Vector2(optionImage.rectTransform.anchoredPosition.x - offset,
                       optionImage.rectTransform.anchoredPosition.y + size.y * coverSize * curRow);
             }
 

@@ -29,13 +29,13 @@ public class ChallengeLevelAnimation
 	/// x is -1..1 and y is 0..1 because the int max is exclusive. (0,0) is retried, so the result
 	/// is always at least one rect size away.
 	/// </summary>
-	public static Vector2 GetAnchoredPosiotion(RectTransform rect)
+	public static Vector2 GetAnchoredPosition(RectTransform rect)
 	{
 		int x = UnityEngine.Random.Range(-1,2);
 		int y = UnityEngine.Random.Range(0,2);
 		
 		if(x == y && x == 0)
-			return GetAnchoredPosiotion(rect);
+			return GetAnchoredPosition(rect);
 			
 		return new Vector2(rect.anchoredPosition.x + rect.sizeDelta.x * x, rect.anchoredPosition.y + rect.sizeDelta.y * y); 
 	}

@@ -6,8 +6,8 @@ public class ClueFireworksAnim : MonoBehaviour {
 		GameObject pb = Resources.Load<GameObject> ("Prefabs/Effects/ClueFireworks");
 		pb = GameObject.Instantiate (pb);
 		pb.transform.position = from;
-		ClueFireworksAnim a = pb.GetComponent<ClueFireworksAnim> ();
-		a.PlayAnim (from, to, onComplete);
+		ClueFireworksAnim anim = pb.GetComponent<ClueFireworksAnim> ();
+		anim.PlayAnim (from, to, onComplete);
 	}
 
 	public void PlayAnim(Vector2 from, Vector2 to, System.Action onComplete) {

@@ -166,10 +166,10 @@ public class Dialog : MonoBehaviour
         if (IsWithAnim)
         {
             float moveHeight = CalculateMoveHeight();
-            RectTransform paneRectTransform = panel.GetComponent<RectTransform>();
+            RectTransform panelRectTransform = panel.GetComponent<RectTransform>();
             // The panel starts below its rest position by moveHeight, so sliding up brings it back
             // into view.
-            paneRectTransform.anchoredPosition = paneRectTransform.anchoredPosition - new Vector2(0, moveHeight);
+            panelRectTransform.anchoredPosition = panelRectTransform.anchoredPosition - new Vector2(0, moveHeight);
         }
         if (delay <= 0)
         {
@@ -200,8 +200,8 @@ public class Dialog : MonoBehaviour
     {
         if(moveHeight == 0)
         {
-            RectTransform paneRectTransform = panel.GetComponent<RectTransform>();
-            float heightOfPanel = paneRectTransform.rect.height;
+            RectTransform panelRectTransform = panel.GetComponent<RectTransform>();
+            float heightOfPanel = panelRectTransform.rect.height;
 
             float referenceScreenHeight = ScreenSize.GetHeight(gameObject.GetComponent<UnityEngine.UI.CanvasScaler>());
             float halfScreenHeight = referenceScreenHeight / 2;
@@ -213,7 +213,7 @@ public class Dialog : MonoBehaviour
 
     private void SlideUpPanel(float moveHeight,Action onComplete)
     {
-        RectTransform paneRectTransform = panel.GetComponent<RectTransform>();
+        RectTransform panelRectTransform = panel.GetComponent<RectTransform>();
         Sequence sequence = DOTween.Sequence();
         // Runs on unscaled time, so dialogs still animate while the game is paused with a time
         // scale of zero.
@@ -222,7 +222,7 @@ public class Dialog : MonoBehaviour
         
         if (IsWithAnim)
         {
-            sequence.Join(paneRectTransform.DOAnchorPosY(paneRectTransform.anchoredPosition.y + moveHeight, 0.5f, false)
+            sequence.Join(panelRectTransform.DOAnchorPosY(panelRectTransform.anchoredPosition.y + moveHeight, 0.5f, false)
                 .SetEase(Ease.OutBack));
         }
         if(onComplete != null)
@@ -236,14 +236,14 @@ public class Dialog : MonoBehaviour
     }
     private void SlideDownPanel(float moveHeight,Action onComplete)
     {
-        RectTransform paneRectTransform = panel.GetComponent<RectTransform>();
+        RectTransform panelRectTransform = panel.GetComponent<RectTransform>();
         Sequence sequence = DOTween.Sequence();
         sequence.SetUpdate(true);     // 无法时间缩放
         sequence.Append(background.DOFade(0, 0.6f));
         
         if (IsWithAnim)
         {
-            sequence.Join(paneRectTransform.DOAnchorPosY(paneRectTransform.anchoredPosition.y + moveHeight, 0.36f, false)
+            sequence.Join(panelRectTransform.DOAnchorPosY(panelRectTransform.anchoredPosition.y + moveHeight, 0.36f, false)
                 .SetEase(Ease.InBack)); 
         }
         if(onComplete != null)

@@ -55,8 +55,8 @@ public class EnergyGroup : MonoBehaviour {
 			infinteLiveImage.gameObject.SetActive (true);
 			energyCount.text = string.Empty;
 			// Seconds left, taken as the end stamp minus the current Unix time.
-			int inifiniteTime = UserStrategy.GetInfiniteLifeEndTime () - TimeUtil.GetCurrentUnixTimeStamp ();
-			energyTime.text = TimeUtil.TimeFormatInMinSec (inifiniteTime);
+			int infiniteTime = UserStrategy.GetInfiniteLifeEndTime () - TimeUtil.GetCurrentUnixTimeStamp ();
+			energyTime.text = TimeUtil.TimeFormatInMinSec (infiniteTime);
 			energyTime.SetColor ("#ff2b00", 1f);
 		} else {
 			infinteLiveBgImage.sprite = normalLives;

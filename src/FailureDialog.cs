@@ -66,17 +66,17 @@ public class FailureDialog : Dialog<FailureDialogContext>
             CustomUtil.DoGroupFade(btn1.gameObject, 1.0f, 0.3f);
         }, this);
 
-        Animator anm = energyImg.GetComponent<Animator>();
-        if (anm && WalletManager.Instance.IsHeartsInfinite())
+        Animator animator = energyImg.GetComponent<Animator>();
+        if (animator && WalletManager.Instance.IsHeartsInfinite())
         {
-            anm.enabled = false;
+            animator.enabled = false;
         }
 
         // The heart is spent on every Show, so showing this dialog twice costs two lives.
-        int consumeHeart = WalletManager.Instance.ConsumeHeart();
+        int heartsLeft = WalletManager.Instance.ConsumeHeart();
         // With no hearts left and no infinite hearts, the energy dialog is opened straight away on
         // top of this one.
-        if (consumeHeart == 0 && !WalletManager.Instance.IsHeartsInfinite())
+        if (heartsLeft == 0 && !WalletManager.Instance.IsHeartsInfinite())
         {
             //触发弹出energy dialog
             DialogUtil.ShowDialog(nameof(EnergyDialog));

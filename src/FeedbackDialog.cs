@@ -26,7 +26,7 @@ public class FeedbackDialog : Dialog<FeedbackDialogContext>
         string name = nameInputField.text;
 
         // An empty name is saved as empty, which clears the remembered name.
-        if (IsInValid(name))
+        if (IsInvalid(name))
         {
             name = string.Empty;
         }
@@ -35,7 +35,7 @@ public class FeedbackDialog : Dialog<FeedbackDialogContext>
         CPlayerPrefs.Save();
 
         // Empty feedback is not sent, but the thank-you tip still shows.
-        if (!IsInValid(feedbackText))
+        if (!IsInvalid(feedbackText))
         {
             FeedbackUtils.Feedback(dialogContext.LevelId, name, feedbackText);
         }
@@ -44,7 +44,7 @@ public class FeedbackDialog : Dialog<FeedbackDialogContext>
         TipController.instance.ShowTip("Thank you for your feedback!");
     }
 
-    private bool IsInValid(string text)
+    private bool IsInvalid(string text)
     {
         return string.IsNullOrEmpty(text);
     }

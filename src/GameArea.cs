@@ -37,13 +37,13 @@ public class GameArea : MonoBehaviour
         var w = Screen.width;
         var h = Screen.height;
         var border = borderHeight*w/width;
-        var hh = h - border * 2f;
+        var freeHeight = h - border * 2f;
 
         // Shrinks only when the free height is too short for the reference aspect, and never
         // enlarges.
-        if (hh / w < height / width)
+        if (freeHeight / w < height / width)
         {
-            var rate = width / height * hh / w;
+            var rate = width / height * freeHeight / w;
             transform.localScale = Vector3.one * rate;
         }
 
@@ -222,8 +222,8 @@ public class GameArea : MonoBehaviour
             return null;
         }
 
-        var pos1 = upArea.ZoomIn(answer.Position);
-        var pos2 = downArea.ZoomIn(answer.Position);
+        var upWorldPos = upArea.ZoomIn(answer.Position);
+        var downWorldPos = downArea.ZoomIn(answer.Position);
 
         HintMagnifier hint = null;
         Vector3 worldPos;
@@ -233,12 +233,12 @@ public class GameArea : MonoBehaviour
         if (UnityEngine.Random.Range(0, 2) == 0)
         {
             hint = upArea.ShowHint(answer.Position);
-            worldPos = pos1;
+            worldPos = upWorldPos;
         }
         else
         {
             hint = downArea.ShowHint(answer.Position);
-            worldPos = pos2;
+            worldPos = downWorldPos;
         }
 
         return new AnswerPosition(worldPos, order);

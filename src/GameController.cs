@@ -115,7 +115,7 @@ public class GameController : BaseController {
         GameEvents.ClickMatchedPositionEvent.AddListener(OnMatchedPositionEvent);
 
         GameEvents.ReliveTimerDialogResume.AddListener(OnReliveTimerDialogResume);
-        GameEvents.GameAddTimeEvent.AddListener(OnAddTimeVideoRewarded);
+        GameEvents.GameAddTimeEvent.AddListener(OnGameAddTime);
 
         GameEvents.PlayHintVideoOnEndEvent.AddListener(SetPlayHintVideoOnEnd);
         Reg.EventDispatcher.AddEventListener<AppEvent<string>>("hintVideoRewarded", OnHintVideoRewarded);
@@ -185,7 +185,7 @@ public class GameController : BaseController {
         GameEvents.ClickWrongEvent.RemoveListener(OnWrongEvent);
         GameEvents.ClickMatchedPositionEvent.RemoveListener(OnMatchedPositionEvent);
         GameEvents.ReliveTimerDialogResume.RemoveListener(OnReliveTimerDialogResume);
-        GameEvents.GameAddTimeEvent.RemoveListener(OnAddTimeVideoRewarded);
+        GameEvents.GameAddTimeEvent.RemoveListener(OnGameAddTime);
         GameEvents.PlayHintVideoOnEndEvent.RemoveListener(SetPlayHintVideoOnEnd);
         Reg.EventDispatcher.RemoveEventListener<AppEvent<string>>("hintVideoRewarded", OnHintVideoRewarded);
         Reg.EventDispatcher.RemoveEventListener<AppEvent>("hintVideoClosed", OnHintVideoClosed);
@@ -407,7 +407,7 @@ public class GameController : BaseController {
         if(UserStrategy.GetFreeHint() > 0)
         {
             immediateHint = true;
-            UserStrategy.CosumeFreeHint();
+            UserStrategy.ConsumeFreeHint();
             ShowHint(true);
 
             FirebaseAnalyticsUtil.recordUserBehavior("Play_hint_free");
@@ -834,7 +834,7 @@ public class GameController : BaseController {
         waitToShowHintBtnAnim = TIME_WAIT_SHOW_HINT_BTN_ANIM;
     }
 
-    void OnAddTimeVideoRewarded(float extraTime)
+    void OnGameAddTime(float extraTime)
     {
         bottomBar.PlayAddTimeAnim(true, extraTime);
         OnResume();

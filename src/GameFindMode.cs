@@ -28,17 +28,16 @@ public class GameFindMode : GameBaseMode {
 				float characterWidth = 206;
 				// The character width is scaled from the 1080 reference width to the real screen
 				// width.
-				float d = characterWidth * Screen.width / 1080;
-				float v = w;
-				float k = h + d * 2;
+				float scaledCharacterWidth = characterWidth * Screen.width / w;
+				float neededHeight = h + scaledCharacterWidth * 2;
         // When the screen is shorter relative to its width than the reference area plus two
-        // character widths, the whole mode is shrunk to fit. For example, at 1080x1920 d is 206, k
-        // is 1888, and 1920/1080 is about 1.78, which is not below 1888/1080, about 1.75, so no
-        // scaling happens.
-        if ((float)Screen.height / (float)Screen.width < k / v)
+        // character widths, the whole mode is shrunk to fit. For example, at 1080x1920
+        // scaledCharacterWidth is 206, neededHeight is 1888, and 1920/1080 is about 1.78, which is
+        // not below 1888/1080, about 1.75, so no scaling happens.
+        if ((float)Screen.height / (float)Screen.width < neededHeight / w)
         {
-            float bScale = (v / k) * Screen.height / Screen.width;
-            transform.localScale = Vector3.one * bScale;
+            float scale = (w / neededHeight) * Screen.height / Screen.width;
+            transform.localScale = Vector3.one * scale;
         }
     }
 

@@ -28,13 +28,12 @@ public class GameMemoryMode : GameBaseMode
         float w = 1080; //参考宽度
         float h = 1476; //参考高度屏幕可用高度
         float characterWidth = 206;
-        float d = characterWidth * Screen.width / 1080;
-        float v = w;
-        float k = h + d * 2;
-        if ((float)Screen.height / (float)Screen.width < k / v)
+        float scaledCharacterWidth = characterWidth * Screen.width / w;
+        float neededHeight = h + scaledCharacterWidth * 2;
+        if ((float)Screen.height / (float)Screen.width < neededHeight / w)
         {
-            float bScale = (v / k) * Screen.height / Screen.width;
-            transform.localScale = Vector3.one * bScale;
+            float scale = (w / neededHeight) * Screen.height / Screen.width;
+            transform.localScale = Vector3.one * scale;
         }
 
         GameEvents.ImageScaleEvent.AddListener(HandleImageScaleChange);

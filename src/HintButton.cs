@@ -44,25 +44,25 @@ public class HintButton : MonoBehaviour {
 		light.gameObject.SetActive (true);
 		light.SetAlpha (0);
 		// The light blinks twice: 0.6 in, 0.5 hold, 0.6 out, 0.2 gap, then again, 3.6 s in all.
-		var ls = DOTween.Sequence ();
-		ls.Append (light.DOFade (1f, 0.6f));
-		ls.AppendInterval (0.5f);
-		ls.Append (light.DOFade (0, 0.6f));
-		ls.AppendInterval (0.2f);
-		ls.Append (light.DOFade (1f, 0.6f));
-		ls.AppendInterval (0.5f);
-		ls.Append (light.DOFade (0, 0.6f));
+		var lightSequence = DOTween.Sequence ();
+		lightSequence.Append (light.DOFade (1f, 0.6f));
+		lightSequence.AppendInterval (0.5f);
+		lightSequence.Append (light.DOFade (0, 0.6f));
+		lightSequence.AppendInterval (0.2f);
+		lightSequence.Append (light.DOFade (1f, 0.6f));
+		lightSequence.AppendInterval (0.5f);
+		lightSequence.Append (light.DOFade (0, 0.6f));
 		// Wobble with shrinking angles 30, -24, 18, -12, 0, taking 0.5 s.
-		var rs = DOTween.Sequence ();
-		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 30), 0.1f));
-		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, -24), 0.1f));
-		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 18), 0.1f));
-		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, -12), 0.1f));
-		rs.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 0), 0.1f));
+		var wobbleSequence = DOTween.Sequence ();
+		wobbleSequence.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 30), 0.1f));
+		wobbleSequence.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, -24), 0.1f));
+		wobbleSequence.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 18), 0.1f));
+		wobbleSequence.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, -12), 0.1f));
+		wobbleSequence.Append (hintImage.transform.DOLocalRotate (new Vector3 (0, 0, 0), 0.1f));
 		seq = DOTween.Sequence ();
-		seq.Append (ls);
+		seq.Append (lightSequence);
 		seq.AppendInterval (0.5f);
-		seq.Append (rs);
+		seq.Append (wobbleSequence);
 		seq.AppendInterval (1f);
 		// Loops until StopAnim kills it. SetUpdate(true) ignores Time.timeScale, so it keeps
 		// pulsing while time is paused.

@@ -67,14 +67,14 @@ public class HintMagnifier : MonoBehaviour
     /// <param name="timeCounter">周期时间</param>
     /// <param name="circleWidth">宽度</param>
     /// <param name="circleHeight">长度</param>
-    private void PlayAnim(RectTransform transform, float timeCounter, float circleWidth, float circleHeight)
+    private void PlayAnim(RectTransform magnifierRect, float timeCounter, float circleWidth, float circleHeight)
     {
         var x = Mathf.Cos(timeCounter) * circleWidth;
         var y = Mathf.Sin(timeCounter) * circleHeight;
 
         // Traces an ellipse of half-width circleWidth and half-height circleHeight around the
         // offset point.
-        transform.anchoredPosition = new Vector2 (x + offsetX, y + offsetY);
+        magnifierRect.anchoredPosition = new Vector2 (x + offsetX, y + offsetY);
     }
 
     public void Hide()

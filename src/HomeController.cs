@@ -45,7 +45,7 @@ public class HomeController : BaseController
         }
         if (UserStrategy.ShouldGiveDailyReward()) {
             RewardDialog.ShowReward(300);
-            UserStrategy.RecordVIPRewardCoinssGotTime();
+            UserStrategy.RecordVIPRewardCoinsGotTime();
         }
         PlatformUtils.RequestNotificationOnLevelStart(LevelManager.Instance.GetDisplayLevel());
         AnimInit();

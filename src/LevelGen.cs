@@ -24,10 +24,10 @@ public class LevelGen {
         levelResConfig.Pictures.Add(secondPic);
     }
 
-    public LevelItemPos AddItem(Vector2 pos, Vector2 pos2) {
+    public LevelItemPos AddItem(Vector2 firstPos, Vector2 secondPos) {
 
         // Each item holds one point per picture, in the same order as the pictures.
-        Vector2[] points = {pos, pos2};
+        Vector2[] points = {firstPos, secondPos};
         LevelItemPos levelItemPos = new LevelItemPos {
             Pos = points
         };

@@ -32,11 +32,11 @@ public class LevelManager
         else
         {
             ChapterInfo ci = GetCurrentChapter();
-            int passedNumber = ci.LevelList.Length;
+            int chapterLevelCount = ci.LevelList.Length;
             // A saved level past the end of its chapter moves on to level 1 of the next chapter,
             // marking the chapter done as Win would. In the last chapter the level is left as
             // saved.
-            if(CurrentLevel > passedNumber && CurrentChapter < this.ChapterCount)
+            if(CurrentLevel > chapterLevelCount && CurrentChapter < this.ChapterCount)
             {
                 if(this.PassedChapter < CurrentChapter)
                 {
@@ -167,15 +167,15 @@ public class LevelManager
         Dictionary<int,AuthorInfo> authors = new Dictionary<int, AuthorInfo>();
         // Resources.Load returns null for a missing asset, so a missing data file fails here with
         // a null reference.
-        TextAsset ass = Resources.Load<TextAsset>("authors");
-        JSONNode node = JSON.Parse(ass.text).AsArray;
+        TextAsset authorsFile = Resources.Load<TextAsset>("authors");
+        JSONNode node = JSON.Parse(authorsFile.text).AsArray;
         int i = 0;
-        JSONNode node1;
+        JSONNode entry;
         AuthorInfo ai;
         for (i = 0; i < node.Count; i++)
         {
-            node1 = node[i];
-            ai = AuthorInfo.Parse(node1);
+            entry = node[i];
+            ai = AuthorInfo.Parse(entry);
             // Authors are keyed by level id; a later entry with the same id replaces the earlier
             // one.
             authors[ai.LevelId] = ai;
@@ -187,8 +187,8 @@ public class LevelManager
         
         for (i = 0; i < arr.Count; i++)
         {
-            node1 = arr[i];
-            LevelInfo li = LevelInfo.Parse(node1);
+            entry = arr[i];
+            LevelInfo li = LevelInfo.Parse(entry);
             if (li != null)
             {
                 // Duplicate level ids keep the last entry, so LevelCount counts distinct ids.

@@ -87,11 +87,11 @@ public class LevelResConfig {
         return rootJsonNode;
     }
 
-    public PictureAnswer[] GenerateAnswers(int type) {
+    public PictureAnswer[] GenerateAnswers(int pictureIndex) {
         var answers = new PictureAnswer[ItemsPos.Count];
         for (int i = 0; i < ItemsPos.Count; i++) {
-            // type selects which picture's point to use: 0 for the first, 1 for the second.
-            var point = ItemsPos[i].Pos[type];
+            // pictureIndex selects which picture's point to use: 0 for the first, 1 for the second.
+            var point = ItemsPos[i].Pos[pictureIndex];
             answers[i] = new PictureAnswer(point);
         }
         return answers;

@@ -11,14 +11,14 @@ public class LevelResManager {
 
     public LevelResConfig LoadLevelConfig()
     {
-        Stream catchFile = null;
+        Stream levelStream = null;
         // Without a saved level, level 1 is loaded from the built-in Resources.
         if (lastSavedLevel == null)
         {
             int level = 1;
             var path = string.Format("Battle/Levels/{0}", level);
             var textAsset = Resources.Load(path) as TextAsset;
-            catchFile = new MemoryStream(textAsset.bytes);
+            levelStream = new MemoryStream(textAsset.bytes);
         }
         else
         {
@@ -39,12 +39,12 @@ public class LevelResManager {
                     }
                 }
             }
-            catchFile = resSaveFile.OpenRead();
+            levelStream = resSaveFile.OpenRead();
         }
 
-        JSONNode test = SimpleJSON.JSONNode.LoadFromStream(catchFile);
-        catchFile.Close();
-        var levelResConfig = LevelResConfig.Parse(test);
+        JSONNode levelNode = SimpleJSON.JSONNode.LoadFromStream(levelStream);
+        levelStream.Close();
+        var levelResConfig = LevelResConfig.Parse(levelNode);
         // The id is always "1", whichever file was loaded.
         levelResConfig.LevelId = "1";
         return levelResConfig;

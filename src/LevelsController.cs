@@ -47,9 +47,9 @@ public class LevelsController : BaseController
         cells = new List<LevelCell>();
         foreach (var levelInfo in chapterInfo.LevelList)
         {
-            var task = Instantiate(cellPrefab, contentTransform);
-            task.SetLevelInfo(chapter, levelInfo);
-            cells.Add(task);
+            var cell = Instantiate(cellPrefab, contentTransform);
+            cell.SetLevelInfo(chapter, levelInfo);
+            cells.Add(cell);
         }
     }
 

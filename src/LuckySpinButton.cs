@@ -6,19 +6,19 @@ public class LuckySpinButton : MonoBehaviour
     [SerializeField] protected Image wheel;
     private bool isStopped;
     private bool isLoop;
-    private float duration = 5;
+    private float timeLeft = 5;
     void Update()
     {
         if (isStopped) return;
 
-        duration -= Time.deltaTime;
-        if (duration <= 0 && !isStopped)
+        timeLeft -= Time.deltaTime;
+        if (timeLeft <= 0 && !isStopped)
         {
             if (isLoop)
             {
                 // Looping restarts the countdown, so speed jumps back to full instead of reaching
                 // zero.
-                duration = 5;
+                timeLeft = 5;
             }
             else
             {
@@ -27,7 +27,7 @@ public class LuckySpinButton : MonoBehaviour
         }
         // Speed falls linearly with the time left: 5 s gives 1000 degrees per second and 1 s gives
         // 200, so the wheel slows to a halt.
-        SpinUpdate(duration * 200);
+        SpinUpdate(timeLeft * 200);
     }
     private void SpinUpdate(float speed)
     {

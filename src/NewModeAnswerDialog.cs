@@ -14,7 +14,7 @@ public class NewModeAnswerDialog : Dialog<NewModeAnswerDialogContext>
     public Text answerText;// 选项文本
     private AnswerController answerController;
     
-    private int startIndex ;
+    private int stepIndex ;
 
     public override void Show()
     {
@@ -30,7 +30,7 @@ public class NewModeAnswerDialog : Dialog<NewModeAnswerDialogContext>
         }
         
         // The step index restarts at the first answer text each time the dialog opens.
-        startIndex = 0;
+        stepIndex = 0;
         SetAnswerText();
     }
 
@@ -43,11 +43,11 @@ public class NewModeAnswerDialog : Dialog<NewModeAnswerDialogContext>
     {
         if (dialogContext.LevelInfo.AnswerText != null&&dialogContext.LevelInfo.AnswerText.Length > 0)
         {
-            if (startIndex < dialogContext.LevelInfo.AnswerText.Length)
+            if (stepIndex < dialogContext.LevelInfo.AnswerText.Length)
             {
                 answerButton.SetActive(true);
                 answerButton_2.SetActive(true);
-                answerText.text = dialogContext.LevelInfo.AnswerText[startIndex];
+                answerText.text = dialogContext.LevelInfo.AnswerText[stepIndex];
                 nextBtn.SetActive(true);
             }
             else
@@ -78,12 +78,12 @@ public class NewModeAnswerDialog : Dialog<NewModeAnswerDialogContext>
             // controller stay in step.
             if (answerController.nextAnswer())
             {
-                startIndex++;
+                stepIndex++;
                 // After the last text the index wraps to 0, so the step texts repeat from the
                 // start.
-                if (startIndex >= dialogContext.LevelInfo.AnswerText.Length)
+                if (stepIndex >= dialogContext.LevelInfo.AnswerText.Length)
                 {
-                    startIndex = 0;
+                    stepIndex = 0;
                 }
                 SetAnswerText();
             }

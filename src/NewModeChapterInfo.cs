@@ -38,11 +38,11 @@ public class NewModeChapterInfo
             levelList = new NewModeLevelInfo[levels.Count];
             for (int j = 0; j < levels.Count; j++)
             {
-                var leveId = levels[j].AsInt;
+                var levelId = levels[j].AsInt;
                 // Each level id must already be in levelInfos, or the dictionary lookup throws.
                 // Order is written onto the shared level object, so a level listed in two chapters
                 // keeps the order from the chapter parsed last.
-                levelList[j] = levelInfos[leveId];
+                levelList[j] = levelInfos[levelId];
                 levelList[j].Order = j + 1;
             }
         }

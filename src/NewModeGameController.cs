@@ -42,7 +42,7 @@ public class NewModeGameController : MonoBehaviour
 
     //Time Warning Bg
     public Image warningBg;
-    Sequence warningBySequence;
+    Sequence warningBgSequence;
 
     private bool isSoundWarning;
   
@@ -124,8 +124,8 @@ public class NewModeGameController : MonoBehaviour
     private void GenerateGameArea(NewModeLevelInfo levelInfo)
     {
         // First throws when gameModePrefabs has no entry for the level's game type.
-        GameBaseMode gameMode = gameModePrefabs.First(x => x.GameType == levelInfo.GameType).GamePrefab;
-        this.gameMode = Instantiate(gameMode, gameAreaTransform);
+        GameBaseMode gamePrefab = gameModePrefabs.First(x => x.GameType == levelInfo.GameType).GamePrefab;
+        this.gameMode = Instantiate(gamePrefab, gameAreaTransform);
         this.gameMode.GameSession = gameSession;
     }
 
@@ -222,19 +222,19 @@ public class NewModeGameController : MonoBehaviour
         UnityUtil.SetAlpha(warningBg, 0f);
         // One cycle lasts 2 s: 0.6 s fade in to 0.65 alpha, 0.4 s hold, 0.6 s fade out, 0.4 s
         // hold. A loop count of -1 repeats it without end.
-        warningBySequence = DOTween.Sequence()
+        warningBgSequence = DOTween.Sequence()
             .Append(warningBg.DOFade(0.65f, 0.6f).SetEase(Ease.OutCubic)).AppendInterval(0.4f)
             .Append(warningBg.DOFade(0f, 0.6f).SetEase(Ease.OutCubic)).AppendInterval(0.4f);
         if (isLoop)
         {
-            warningBySequence.SetLoops(-1);
+            warningBgSequence.SetLoops(-1);
         }
     }
 
     public void StopWarningAnimation()
     {
         warningBg.gameObject.SetActive(false);
-        warningBySequence.Kill();
+        warningBgSequence.Kill();
     }
 
     /// <summary>

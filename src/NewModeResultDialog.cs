@@ -120,11 +120,11 @@ public class NewModeResultDialog : Dialog<NewModeResultDialogContext>
         // The buttons fade in only after the 2.5 s typed message has finished.
         messageSequ.Append(messageText.DOText("Next Hiddent Level in next chapter", 2.5f));
         messageSequ.OnComplete(() => {
-            ShowButtomAnim();
+            ShowButtonAnim();
         });
     }
 
-    private void ShowButtomAnim()
+    private void ShowButtonAnim()
     {
         if (dialogContext.IsWin)
         {

@@ -106,7 +106,7 @@ public class PhotoGameArea : GameArea
 
         // The bottom area starts mirrored from the top one, e.g. (0, 800) for top gives (0, -800)
         // for bottom.
-        rt1.anchoredPosition = ChallengeLevelAnimation.GetAnchoredPosiotion(rt1);
+        rt1.anchoredPosition = ChallengeLevelAnimation.GetAnchoredPosition(rt1);
         rt2.anchoredPosition = -rt1.anchoredPosition;
 
         // Must run after the new instances are assigned, because SetBattleMatch writes into

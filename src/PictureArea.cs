@@ -111,8 +111,8 @@ public class PictureArea : MonoBehaviour, IPointerClickHandler
         // 0..1 pivot. Example: a 400x300 rect with pivot (0.5,0.5) and local point (100,-50) gives
         // (300,100), so pivot (0.75,0.33).
         Vector2 pivotOffset = rawImage.rectTransform.pivot * rawImage.rectTransform.rect.size;
-        Vector2 localPosFromLeftTop = pivotOffset + localPos;
-        Vector2 pivot = new Vector2(localPosFromLeftTop.x / rawImage.rectTransform.rect.width, localPosFromLeftTop.y / rawImage.rectTransform.rect.height);
+        Vector2 localPosFromBottomLeft = pivotOffset + localPos;
+        Vector2 pivot = new Vector2(localPosFromBottomLeft.x / rawImage.rectTransform.rect.width, localPosFromBottomLeft.y / rawImage.rectTransform.rect.height);
         // A pivot outside 0..1 would move the zoom centre off the image.
         if (pivot.x > 0 && pivot.x < 1 && pivot.y > 0 && pivot.y < 1)
         {
@@ -338,14 +338,14 @@ public class PictureArea : MonoBehaviour, IPointerClickHandler
         // space, then restores it so the tweens start from the current state.
         rawImage.rectTransform.localScale = scale * Vector3.one;
         rawImage.rectTransform.anchoredPosition = targetAnchorPos + position * scale;
-        var position3 = rawImage.rectTransform.position;
+        var worldPosition = rawImage.rectTransform.position;
         rawImage.rectTransform.localScale = initialScale;
         rawImage.rectTransform.anchoredPosition = initialAnchorPos;
 
         float tweenTimeSecond = 0.5f;
         rawImage.rectTransform.DOScale(scale * Vector3.one, tweenTimeSecond);
         rawImage.rectTransform.DOAnchorPos(targetAnchorPos, tweenTimeSecond);
-        return position3;
+        return worldPosition;
     }
 
     public void OnPointerClick(PointerEventData eventData)

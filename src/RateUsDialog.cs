@@ -23,7 +23,7 @@ public class RateUsDialog : Dialog
 	public Sprite[] sprites;
     private int number;
 	private int lastNumber;
-	private bool anim;
+	private bool isPanelExpanded;
 
 	public override void Show()
 	{
@@ -91,7 +91,7 @@ public class RateUsDialog : Dialog
 	{
 		// The panel grows by 315 only on the first star click; without the flag every click would
 		// stretch it further.
-		if (!anim)
+		if (!isPanelExpanded)
 		{
 			Sequence seq = DOTween.Sequence();
 			seq.Append(rectContent.DOSizeDelta(new Vector2(rectContent.sizeDelta.x, rectContent.sizeDelta.y + 315), 0.2f));
@@ -102,7 +102,7 @@ public class RateUsDialog : Dialog
 			seq.Join(rectStars.DOAnchorPosY(rectStars.anchoredPosition.y + (315 * 0.5f), 0.2f));
 			seq.Join(rectButtons.DOAnchorPosY(rectButtons.anchoredPosition.y + (315 * 0.5f) + 100, 0.2f));
 
-			anim = true;
+			isPanelExpanded = true;
 		}
 		// Five stars show the five-star panel; fewer show the four-star one.
 		fivePanel.SetActive(number == 5);

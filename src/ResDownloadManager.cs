@@ -136,7 +136,7 @@ public class ResDownloadManager
         return string.Format("file://{0}", ResDownloadManager.GetLocalFile(resourceId, url));
     }
 
-    public static bool IsFileExit(string resourceId, string url)
+    public static bool IsFileExist(string resourceId, string url)
     {
         string localPath = ResDownloadManager.GetLocalFile(resourceId, url);
         return File.Exists(localPath);
@@ -163,23 +163,23 @@ public class ResDownloadManager
     /// </summary>
     public void DeleteOldFiles()
     {
-        DirectoryInfo _di = new DirectoryInfo(persistentDataPath + "/" + DOWNLOAD_DIR);
-        if (!_di.Exists)
+        DirectoryInfo downloadDir = new DirectoryInfo(persistentDataPath + "/" + DOWNLOAD_DIR);
+        if (!downloadDir.Exists)
             return;
         // The new download is not on disk yet, so the cache can end up holding MAX_CACHE_NUM + 1
         // files after it completes.
-        FileInfo[] _LFile = _di.GetFiles(PREFIX + "*");
-        if (_LFile.Length > MAX_CACHE_NUM)
+        FileInfo[] cacheFiles = downloadDir.GetFiles(PREFIX + "*");
+        if (cacheFiles.Length > MAX_CACHE_NUM)
         {
             // Oldest write time first. For example, with 503 files and a limit of 500, the three
             // oldest are deleted.
-            var _list = _LFile.OrderBy(f => f.LastWriteTime);
-            var _enu = _list.GetEnumerator();
-            for (int i = 0; i < _list.Count() - MAX_CACHE_NUM; i++)
+            var oldestFirst = cacheFiles.OrderBy(f => f.LastWriteTime);
+            var enumerator = oldestFirst.GetEnumerator();
+            for (int i = 0; i < oldestFirst.Count() - MAX_CACHE_NUM; i++)
             {
-                if (_enu.MoveNext())
+                if (enumerator.MoveNext())
                 {
-                    _enu.Current.Delete();
+                    enumerator.Current.Delete();
                 }
             }
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class RotateAnimation : MonoBehaviour {
     private float lastTime;
-    private bool isCancled;
+    private bool isCancelled;
     public float speed = -75f;
 
     // Use this for initialization
@@ -13,7 +13,7 @@ public class RotateAnimation : MonoBehaviour {
     // Update is called once per frame
     private void Update () {
         // Once stopped, the spin cannot be restarted.
-        if (isCancled) return;
+        if (isCancelled) return;
         var deltaTime = Time.realtimeSinceStartup - lastTime;
         // Uses real time rather than Time.deltaTime, so the spin keeps going while Time.timeScale
         // is zero.
@@ -22,6 +22,6 @@ public class RotateAnimation : MonoBehaviour {
     }
 
     public void StopAnim () {
-        isCancled = true;
+        isCancelled = true;
     }
 }

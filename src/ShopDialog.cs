@@ -168,7 +168,7 @@ public class ShopDialog : Dialog
             WalletManager.Instance.SetHeartsInfinite();
             RefreshScrollView();
             RewardDialog.ShowReward(300);
-            UserStrategy.RecordVIPRewardCoinssGotTime();
+            UserStrategy.RecordVIPRewardCoinsGotTime();
         }
         else
         {

@@ -3,20 +3,19 @@ using UnityEngine;
 
 public class TextureFlowEffect : MonoBehaviour {
     private Material _material;
-    private Coroutine cor;
-    public void Init (Material material, int x, int y, float duration) {
+    private Coroutine flowCoroutine;
+    public void Init (Material material, int x, int y, float speed) {
         this._material = material;
         if (_material) {
-            cor = StartCoroutine (FlowEnter (x, y, duration));
+            flowCoroutine = StartCoroutine (FlowEnter (x, y, speed));
         }
     }
 
-    IEnumerator FlowEnter (int x, int y, float duration) {
+    IEnumerator FlowEnter (int x, int y, float speed) {
         while (true) {
-            // The offset grows by deltaTime × axis × duration each frame, so a larger duration
-            // actually scrolls faster.
-            _material.mainTextureOffset = new Vector2 (_material.mainTextureOffset.x + Time.deltaTime * x * duration,
-                _material.mainTextureOffset.y + Time.deltaTime * y * duration);
+            // The offset grows by deltaTime × axis × speed each frame.
+            _material.mainTextureOffset = new Vector2 (_material.mainTextureOffset.x + Time.deltaTime * x * speed,
+                _material.mainTextureOffset.y + Time.deltaTime * y * speed);
             yield return 0;
         }
     }
@@ -24,7 +23,7 @@ public class TextureFlowEffect : MonoBehaviour {
     private void OnDestroy () {
         // The shared material's offset is reset because changes to a material asset can outlive
         // the object.
-        if (cor != null) StopCoroutine (cor);
+        if (flowCoroutine != null) StopCoroutine (flowCoroutine);
         if (_material) {
             _material.mainTextureOffset = Vector2.zero;
         }

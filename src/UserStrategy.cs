@@ -38,7 +38,7 @@ public static class UserStrategy
         CPlayerPrefs.Save();
     }
 
-    public static void CosumeFreeHint()
+    public static void ConsumeFreeHint()
     {
         if (GetFreeHint() > 0)
         {
@@ -75,7 +75,7 @@ public static class UserStrategy
         return ToLocalDate(gotTime) != ToLocalDate(TimeUtil.GetCurrentUnixTimeStamp());
     }
 
-    public static void RecordVIPRewardCoinssGotTime()
+    public static void RecordVIPRewardCoinsGotTime()
     {
         CPlayerPrefs.SetInt(VIPRewardCoinsGotTimeKey, TimeUtil.GetCurrentUnixTimeStamp());
         CPlayerPrefs.Save();

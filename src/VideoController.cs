@@ -44,11 +44,11 @@ public class VideoController
 
     public bool IsLoaded (AppRewardAd instance)
     {
-        bool flag = false;
+        bool isLoaded = false;
         if (instance != null) {
-            flag = instance.IsLoadedWhenShow ();
+            isLoaded = instance.IsLoadedWhenShow ();
         }
-        return flag;
+        return isLoaded;
     }
 
     public void LoadAd (AppRewardAd instance)
@@ -62,34 +62,34 @@ public class VideoController
     {
         // Clear handlers first; once the list is emptied these ads are unreachable here.
         foreach (var item in ads) {
-            Destroy (item);
+            ClearCallbacks (item);
         }
         ads.Clear ();
     }
 
-    void Init (AppRewardAd obj)
+    void Init (AppRewardAd ad)
     {
-        obj.OnVideoLoaded = () => {
-            Reg.EventDispatcher.DispatchEvent (obj.EventLoaded);
+        ad.OnVideoLoaded = () => {
+            Reg.EventDispatcher.DispatchEvent (ad.EventLoaded);
         };
-        obj.OnVideoRewarded = () => {
+        ad.OnVideoRewarded = () => {
             // Listeners get an empty payload and run before the stored reward count grows.
-            Reg.EventDispatcher.DispatchEventWith (obj.EventRewarded, string.Empty);
+            Reg.EventDispatcher.DispatchEventWith (ad.EventRewarded, string.Empty);
             CPlayerPrefs.AddRewardTimes ();
         };
-        obj.OnVideoClosed = () => {
-            Reg.EventDispatcher.DispatchEvent (obj.EventClosed);
+        ad.OnVideoClosed = () => {
+            Reg.EventDispatcher.DispatchEvent (ad.EventClosed);
         };
-        obj.OnVideoClicked = () => {
-            Reg.EventDispatcher.DispatchEvent (obj.EventClicked);
+        ad.OnVideoClicked = () => {
+            Reg.EventDispatcher.DispatchEvent (ad.EventClicked);
         };
     }
 
-    void Destroy (AppRewardAd obj)
+    void ClearCallbacks (AppRewardAd ad)
     {
-        obj.OnVideoLoaded = null;
-        obj.OnVideoRewarded = null;
-        obj.OnVideoClosed = null;
-        obj.OnVideoClicked = null;
+        ad.OnVideoLoaded = null;
+        ad.OnVideoRewarded = null;
+        ad.OnVideoClosed = null;
+        ad.OnVideoClicked = null;
     }
 }

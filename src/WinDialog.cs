@@ -87,7 +87,7 @@ public class WinDialog : Dialog<WinDialogContext>
 
         // Button fade-in is scheduled before the reward group is activated; both only start after
         // their delay, so the order within this frame does not matter.
-        PlatButtonAnim(shouldShowRewardButton);
+        PlayButtonAnim(shouldShowRewardButton);
         if (shouldShowRewardButton)
         {
             ShowRewardButton();
@@ -174,7 +174,7 @@ public class WinDialog : Dialog<WinDialogContext>
         PlatformUtils.ReportRealTimeEvent("winpage_reward", "show", GetLogTag());
     }
 
-    void PlatButtonAnim(bool isShowRewardBtn)
+    void PlayButtonAnim(bool isShowRewardBtn)
     {
         float delayAppearRewardBtn = 0.6f;
         float delayAppearNextBtn = 0.6f;
