@@ -1,5 +1,5 @@
 // The host's part of what Unity's scene and prefab files would hold: which root components each scene
-// has, which component a prefab path holds, and the few values the code selects by. Plainest form.
+// has, which component a prefab path holds, and the few values the code selects by.
 using System;
 using UnityEngine;
 

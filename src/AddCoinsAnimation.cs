@@ -21,7 +21,7 @@ public class AddCoinsAnimation : MonoBehaviour
         WalletManager.Instance.AddCoins(coins);
 
         AddCoinsAnimation animRc = Resources.Load<AddCoinsAnimation>("Dialogs/AddCoinsAnimation");
-        AddCoinsAnimation anim = Instantiate(animRc) as AddCoinsAnimation;
+        AddCoinsAnimation anim = Instantiate(animRc);
         anim.GetComponent<Canvas>().worldCamera = Camera.main;
         // With calcCoinNum false, one icon flies per coin.
         int numAnimCoins = calcCoinNum ? CalculateAnimCoins(coins) : coins;
@@ -35,7 +35,7 @@ public class AddCoinsAnimation : MonoBehaviour
         sequence.AppendInterval(0.01f);
         for (int i = 0; i < numAnimCoins; i++)
         {
-            GameObject coinAnimObj = Instantiate(coinImagePrefab) as GameObject;
+            GameObject coinAnimObj = Instantiate(coinImagePrefab);
             coinAnimObj.transform.SetParent(coinAnimContainer);
             // Spreads icons horizontally by up to 0.6 world units either side of the start point.
             coinAnimObj.transform.position = new Vector3(from.x + Random.Range(-0.6f, 0.6f), from.y, from.z);

@@ -22,19 +22,15 @@ public class AddHeartsAnimation : MonoBehaviour {
 		// happens.
 		sequence.AppendInterval (0.01f);
 		for(int i=0; i < numAnimHearts; i++){
-			GameObject heartAnimObj = Instantiate (heartImagePrefab) as GameObject;
+			GameObject heartAnimObj = Instantiate (heartImagePrefab);
 			heartAnimObj.transform.position = from;
 			heartAnimObj.transform.SetParent (heartAnimContainer);
 			heartAnimObj.SetActive (true);
 
 			heartAnimObj.transform.localScale  = Vector3.one * 0.05f;
 			Vector3 pos = heartAnimObj.transform.position;
-			float x = pos.x;
-			float y = pos.y;
-			float z = pos.z;
 			// Spreads icons horizontally by up to 0.6 world units either side of the start point.
-			var posX = x + UnityEngine.Random.Range (-0.6f, 0.6f);
-			heartAnimObj.transform.position = new Vector3 (posX, y, z) ;
+			heartAnimObj.transform.position = new Vector3 (pos.x + UnityEngine.Random.Range (-0.6f, 0.6f), pos.y, pos.z) ;
 			var endPos = hearGroupImage.transform.position;
 			Vector3[] movePath = GetMovePath.GetDiamondMovePath (heartAnimObj.transform.position, endPos, ParticleMoveType.LeftUp).ToArray();
 			Sequence seq = DOTween.Sequence ();
@@ -64,7 +60,7 @@ public class AddHeartsAnimation : MonoBehaviour {
 	
 	public static void AddHearts(int hearts, Vector3 from, bool calcHeartNum = true){
 		AddHeartsAnimation animRc = Resources.Load<AddHeartsAnimation> ("Dialogs/AddHeartsAnimation");
-		AddHeartsAnimation anim = Instantiate (animRc) as AddHeartsAnimation;
+		AddHeartsAnimation anim = Instantiate (animRc);
 		anim.GetComponent<Canvas> ().worldCamera = Camera.main;
 		// With calcHeartNum false, exactly `hearts` icons are animated.
 		int realAnimHearts = calcHeartNum ? CalculateAnimHearts (hearts) : hearts;
@@ -74,7 +70,7 @@ public class AddHeartsAnimation : MonoBehaviour {
 
 	public static void AddHearts(int hearts, Vector3 from, int heartMultiplier){
 		AddHeartsAnimation animRc = Resources.Load<AddHeartsAnimation> ("Dialogs/AddHeartsAnimation");
-		AddHeartsAnimation anim = Instantiate (animRc) as AddHeartsAnimation;
+		AddHeartsAnimation anim = Instantiate (animRc);
 		anim.GetComponent<Canvas> ().worldCamera = Camera.main;
 		// The multiplier changes only how many icons fly, not the amount credited.
 		int realAnimHearts = CalculateAnimHearts (hearts) * heartMultiplier;

@@ -238,7 +238,7 @@ public class BaseGameController : BaseController
         // with a total of 120 and a penalty of 30, only the first 4 wrong taps show it.
         if (wrongCount < TIME_TOTAL / TIME_DECREASE_ON_WRONG)
         {
-            GameObject go = Instantiate(reduceTimerPrefab, canvas.transform);
+            Instantiate(reduceTimerPrefab, canvas.transform);
         }
         wrongCount++;
         SoundManager.WrongSound();
@@ -268,7 +268,7 @@ public class BaseGameController : BaseController
     private void SetPlayHintVideoOnEnd()
     {
         shouldPlayHintVideoOnEnd = true;
-        GameObject go = Instantiate(hintTipPrefab, canvas.transform);
+        Instantiate(hintTipPrefab, canvas.transform);
     }
 
     /// <summary>

@@ -133,8 +133,7 @@ public class ChallengeAssetManager : Singleton<ChallengeAssetManager>
         // Also stores key for GetBgColor, so the colour matches the last option set loaded. For
         // example, key 2 gives folder Option_2 and colour FFF080.
         key = Random.Range(0, 5);
-        var sprites = Resources.LoadAll<Sprite>(string.Format("Challenge/Sprites/Option_{0}", key));
-        return sprites;
+        return Resources.LoadAll<Sprite>(string.Format("Challenge/Sprites/Option_{0}", key));
     }
 
 

@@ -244,10 +244,9 @@ public class ChallengeController : BaseController
 
     public void OnPauseClick()
     {
-        bool consumesHeartIfQuit = false;
         DialogUtil.ShowDialogWithContext<PauseDialogContext>(DialogConst.ChallengePauseDialog, new PauseDialogContext
         {
-            ConsumesHeartIfQuit = consumesHeartIfQuit
+            ConsumesHeartIfQuit = false
         });
         OnPause();
     }

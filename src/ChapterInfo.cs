@@ -28,8 +28,7 @@ public class ChapterInfo
         }
 
         var cutOffLevel = -1;
-        var isTest = UserStrategy.IsRetentionTestMode();
-        if (isTest)
+        if (UserStrategy.IsRetentionTestMode())
         {
             if (index == 0)
             {

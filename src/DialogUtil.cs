@@ -187,8 +187,7 @@ public class Dialog : MonoBehaviour
 
     void PlayCloseAnim(System.Action onComplete)
     {
-        float moveHeight = CalculateMoveHeight();
-        SlideDownPanel(-moveHeight, onComplete);
+        SlideDownPanel(-CalculateMoveHeight(), onComplete);
     }
 
     /// <summary>

@@ -161,8 +161,7 @@ public class FailureDialog : Dialog<FailureDialogContext>
         {
             energyCountAnim.text = energyCount.text;
             energyCountAnim.gameObject.SetActive(true);
-            string curCount = $"{energy}";
-            energyCount.text = curCount;
+            energyCount.text = $"{energy}";
             UnityUtil.SetAlpha(energyCount, 0.0f);
 
             DOTween.Sequence()

@@ -225,19 +225,18 @@ public class GameArea : MonoBehaviour
         var upWorldPos = upArea.ZoomIn(answer.Position);
         var downWorldPos = downArea.ZoomIn(answer.Position);
 
-        HintMagnifier hint = null;
         Vector3 worldPos;
 
         // The magnifier appears on one copy chosen at random, while both copies zoom to the
         // answer.
         if (UnityEngine.Random.Range(0, 2) == 0)
         {
-            hint = upArea.ShowHint(answer.Position);
+            upArea.ShowHint(answer.Position);
             worldPos = upWorldPos;
         }
         else
         {
-            hint = downArea.ShowHint(answer.Position);
+            downArea.ShowHint(answer.Position);
             worldPos = downWorldPos;
         }
 

@@ -250,8 +250,7 @@ public class GameController : BaseController {
         // is 1-based, so answerOrder 1 maps to Answers[0].
         if (chapter == 1 && level == 1)
         {
-            int order = matchCount + 1;
-            gameArea.ShowGuide(order, gameSession.Answers[answerOrder-1]);
+            gameArea.ShowGuide(matchCount + 1, gameSession.Answers[answerOrder-1]);
         }
         ScheduleAutoHint(TIME_WAIT_SHOW_HINT_BTN_ANIM);
 
@@ -311,7 +310,7 @@ public class GameController : BaseController {
         // total and a 10 s penalty, only the first 12 wrong taps show it.
         if (wrongCount < (TIME_TOTAL / TIME_DECREASE_ON_WRONG))
         {
-            GameObject prefab = Instantiate(reduceTimerPrefab, canvas.transform);
+            Instantiate(reduceTimerPrefab, canvas.transform);
         }
 
         SoundManager.WrongSound();
@@ -347,8 +346,7 @@ public class GameController : BaseController {
     public void OnPauseClick()
     {
         // Quitting from pause costs a heart only after 30 seconds of elapsed play.
-        bool isConsumesHeartIfQuit = bottomBar.GetElapsedTime() >= 30;
-        DialogUtil.ShowDialogWithContext("PauseDialog", new PauseDialogContext() { ConsumesHeartIfQuit = isConsumesHeartIfQuit });
+        DialogUtil.ShowDialogWithContext("PauseDialog", new PauseDialogContext() { ConsumesHeartIfQuit = bottomBar.GetElapsedTime() >= 30 });
         OnPause();
         FirebaseAnalyticsUtil.recordUserBehavior("Play_pause");
     }

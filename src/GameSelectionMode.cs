@@ -68,8 +68,7 @@ public class GameSelectionMode : GameBaseMode {
         {
             // Each option stays up for 3 seconds after its intro animation finishes, before the
             // next one starts.
-            float time = 3;
-            Timer.Schedule(time, delegate ()
+            Timer.Schedule(3, delegate ()
             {
                 IntroOptions(index + 1);
             }, this);

@@ -44,7 +44,7 @@ public class HomeController : BaseController
             coinGroup.SetLogTag("Home_head_coins");
         }
         if (UserStrategy.ShouldGiveDailyReward()) {
-            RewardDialog.ShowReward(300);
+            RewardDialog.ShowReward(ConfigController.AdFreeUserRewardEveryDay);
             UserStrategy.RecordVIPRewardCoinsGotTime();
         }
         PlatformUtils.RequestNotificationOnLevelStart(LevelManager.Instance.GetDisplayLevel());
@@ -92,8 +92,6 @@ public class HomeController : BaseController
         
         // Each notification type is handled once per flag in Reg, so returning to home does not
         // grant the reward again.
-        bool isHandled = false;
-        
         if (!Reg.isHintNotifyHandled && PlatformUtils.IsFromHintNotify())
         {
             UserStrategy.AddFreeHint(1);
@@ -122,7 +120,7 @@ public class HomeController : BaseController
             Reg.isClueNotifyHandled = true;
             return true;
         }
-        return isHandled;
+        return false;
     }
 
     protected override bool HandleBackEvent()

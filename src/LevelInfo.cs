@@ -20,8 +20,7 @@ public class LevelInfo
         var clues = new Clue[clueArray.Count];
         for (int i = 0; i < clueArray.Count; i++)
         {
-            var clueNode = clueArray[i];
-            clues[i] = Clue.ParseClue(clueNode);
+            clues[i] = Clue.ParseClue(clueArray[i]);
         }
 
         var info = new LevelInfo();

@@ -40,8 +40,7 @@ public class LevelResConfig {
                 // Only the first two values of each point are read, as x and y.
                 var x = pointArr[0].AsFloat;
                 var y = pointArr[1].AsFloat;
-                var point = new Vector2(x, y);
-                points[j] = point;
+                points[j] = new Vector2(x, y);
             }
             LevelItemPos item = new LevelItemPos() {
                 Pos = points
@@ -71,12 +70,11 @@ public class LevelResConfig {
                 JSONNode itemJsonNode = new JSONObject();
                 JSONArray itemPointsArray = new JSONArray();
                 foreach (var point in item.Pos) {
-                    var p = point;
                     JSONArray jsonPoint = new JSONArray();
                     // Coordinates are written as strings with two decimals, so precision beyond
                     // 0.01 is lost; Parse reads them back with AsFloat.
-                    jsonPoint.Add(p.x.ToString("f2"));
-                    jsonPoint.Add(p.y.ToString("f2"));
+                    jsonPoint.Add(point.x.ToString("f2"));
+                    jsonPoint.Add(point.y.ToString("f2"));
                     itemPointsArray.Add(jsonPoint);
                 }
                 itemJsonNode.Add("pos", itemPointsArray);

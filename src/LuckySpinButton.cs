@@ -36,8 +36,7 @@ public class LuckySpinButton : MonoBehaviour
 
         Vector3 euler = wheel.transform.rotation.eulerAngles;
         {
-            var change = speed * Time.deltaTime;
-            euler.z += change;
+            euler.z += speed * Time.deltaTime;
             if (euler.z > 360)
             {
                 euler.z -= 360;

@@ -37,7 +37,6 @@ public class NewModeGameController : MonoBehaviour
     public GameObject hintTipPrefab;
     public GameObject reduceTimerPrefab;
 
-    //---------------------my---------------
     private const float TIME_LEFT_TO_WARNING_SOUND = 5.0f;  //最后5秒开始倒计时声音+震动
 
     //Time Warning Bg
@@ -165,7 +164,7 @@ public class NewModeGameController : MonoBehaviour
         // by penalty, e.g. 60 s / 5 s gives 12. Vibration happens on every wrong click.
         if (wrongCount < TIME_TOTAL / TIME_DECREASE_ON_WRONG)
         {
-            var go = (GameObject)Instantiate(reduceTimerPrefab, canvas.transform);
+            Instantiate(reduceTimerPrefab, canvas.transform);
         }
         wrongCount++;
 
@@ -213,7 +212,7 @@ public class NewModeGameController : MonoBehaviour
 
         gameMode.BlockClick(false);
     }
-    //------------------------------------my code-------------------------------------
+
 
     // 倒计时最后5秒开启警报
     public void PlayWarningAnimation(bool isLoop)
@@ -272,8 +271,6 @@ public class NewModeGameController : MonoBehaviour
             gameMode.BlockClick(true);
             gameMode.HideHint();
             
-            float waitToShowTimerDialog = 2.3f;
-            float waitToShowLoseDialog = waitToShowTimerDialog - 0.5f;
             DialogUtil.ShowDialogWithContext<NewModeResultDialogContext>("NewModeResultDialog",new NewModeResultDialogContext(levelInfo, false,Reg.isNewModePlayFirstFail));
         }
     }
@@ -382,7 +379,7 @@ public class NewModeGameController : MonoBehaviour
     void SetPlayHintVideoOnEnd()
     {
         shouldPlayHintVideoOnEnd = true;
-        GameObject tip = Instantiate(hintTipPrefab,canvas.transform);
+        Instantiate(hintTipPrefab,canvas.transform);
     }
 
     protected void Update()

@@ -43,8 +43,7 @@ public class NewModeLevelInfo
         Clue[] clueList = new Clue[clues.Count];
         for (int i = 0; i < clues.Count; i++)
         {
-            var clue = clues[i];
-            clueList[i] = Clue.ParseClue(clue);
+            clueList[i] = Clue.ParseClue(clues[i]);
         }
 
         var options = node["options"].AsArray;

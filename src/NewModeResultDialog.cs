@@ -146,7 +146,7 @@ public class NewModeResultDialog : Dialog<NewModeResultDialogContext>
     {
         button.transform.localScale = Vector3.zero;
         Sequence sequ = DOTween.Sequence();
-        sequ.Join(CustomUtil.DoGroupFade(button.gameObject, 1f, 0.5F).SetDelay(delay));
+        sequ.Join(CustomUtil.DoGroupFade(button, 1f, 0.5F).SetDelay(delay));
         sequ.Join(button.transform.DOScale(Vector3.one, 0.5F).SetDelay(delay));
         // SetUpdate(true) runs on unscaled time, so the buttons still appear when timeScale is 0.
         sequ.SetUpdate(true);

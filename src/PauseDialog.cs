@@ -200,7 +200,6 @@ public class PauseDialog : Dialog<PauseDialogContext>
         // resumeTimer is left true, so closing resumes the game before the like/dislike dialog
         // opens.
         Close(() => {
-            int chapter = LevelManager.Instance.CurrentChapter;
             int level = LevelManager.Instance.CurrentLevel;
             var chapterInfo = LevelManager.Instance.GetCurrentChapter();
             var levelInfo = LevelManager.Instance.GetLevelInfo(chapterInfo, level);

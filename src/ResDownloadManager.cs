@@ -138,8 +138,7 @@ public class ResDownloadManager
 
     public static bool IsFileExist(string resourceId, string url)
     {
-        string localPath = ResDownloadManager.GetLocalFile(resourceId, url);
-        return File.Exists(localPath);
+        return File.Exists(ResDownloadManager.GetLocalFile(resourceId, url));
     }
 
     public void NotifyCompleted(string path)

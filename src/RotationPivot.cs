@@ -5,21 +5,21 @@ public class RotationPivot : MonoBehaviour {
     public Transform target;
     public void SetRotation (Quaternion newRotation) {
         Transform oldParent = transform.parent;
-        Transform targetParent = target.transform.parent;
+        Transform targetParent = target.parent;
         // Both objects are detached first so that the pivot can turn the target around its own
         // position without either parent's transform getting in the way.
         RemoveParents ();
-        target.transform.SetParent (transform);
+        target.SetParent (transform);
         transform.rotation = newRotation;
         RemoveParents ();
         // The original parents are restored afterwards, and the target keeps the new world pose it
         // got from the pivot.
         transform.SetParent (oldParent);
-        target.transform.SetParent (targetParent);
+        target.SetParent (targetParent);
     }
 
     private void RemoveParents () {
-        target.transform.SetParent (null);
+        target.SetParent (null);
         transform.SetParent (null);
     }
 }

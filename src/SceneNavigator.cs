@@ -134,8 +134,7 @@ public class SceneNavigator
     }
     public static bool GotoHiddenLevel()
     {
-        var sceneName = "NewModeGame";
-        TransitionHelper.Instance.DoTransition(sceneName, true);
+        TransitionHelper.Instance.DoTransition("NewModeGame", true);
         return true;
     }
     public static void RetryScene()

@@ -91,7 +91,7 @@ public class ShopDialog : Dialog
         if (isRewarded)
         {
             isRewarded = false;
-            AddCoinsAnimation.AddCoins(200, adButton.transform.position);
+            AddCoinsAnimation.AddCoins(ConfigController.CoinsOnShopVideoReward, adButton.transform.position);
         }
 
         isClickVideoBtn = false;
@@ -167,7 +167,7 @@ public class ShopDialog : Dialog
         {
             WalletManager.Instance.SetHeartsInfinite();
             RefreshScrollView();
-            RewardDialog.ShowReward(300);
+            RewardDialog.ShowReward(ConfigController.AdFreeUserRewardEveryDay);
             UserStrategy.RecordVIPRewardCoinsGotTime();
         }
         else

@@ -68,8 +68,7 @@ public class WinDialog : Dialog<WinDialogContext>
         if (Mathf.Abs((float)Screen.width / Screen.height - 0.75f) < 0.1f)
         {
             RectTransform rectTransform = panel.GetComponent<RectTransform>();
-            Vector2 pos = panel.GetComponent<RectTransform>().anchoredPosition;
-            rectTransform.anchoredPosition = new Vector2(pos.x, 180f);
+            rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, 180f);
 
             panel.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
         }
@@ -99,7 +98,7 @@ public class WinDialog : Dialog<WinDialogContext>
 
         if (dialogContext.IsFirstPass)
         {
-            AddCoinsAnimation.AddCoins(24, adButton.transform.position, true);
+            AddCoinsAnimation.AddCoins(ConfigController.CoinsOnPassLevel, adButton.transform.position, true);
         }
 
         // These listeners are removed in OnDestroy, and in OnReward before the spin dialog opens,
@@ -191,7 +190,7 @@ public class WinDialog : Dialog<WinDialogContext>
 
         if (isShowRewardBtn)
         {
-            PlayFadeAndScaleAnim(rewardGroup.gameObject.gameObject, delayAppearRewardBtn);
+            PlayFadeAndScaleAnim(rewardGroup.gameObject, delayAppearRewardBtn);
         }
     }
 
@@ -199,7 +198,7 @@ public class WinDialog : Dialog<WinDialogContext>
     {
         button.transform.localScale = Vector3.zero;
         Sequence sequence = DOTween.Sequence();
-        sequence.Join(CustomUtil.DoGroupFade(button.gameObject, 1, 0.5f).SetDelay(delay));
+        sequence.Join(CustomUtil.DoGroupFade(button, 1, 0.5f).SetDelay(delay));
         sequence.Join(button.transform.DOScale(1, 0.5f).SetDelay(delay));
         // Independent update keeps the fade running even when the time scale is zero while a
         // dialog is open.
@@ -313,8 +312,7 @@ public class WinDialog : Dialog<WinDialogContext>
 
         // The first Next click may only show the in-house ad; navigation then waits for a later
         // click.
-        var isInHouseAdShown = ShowInHouseAd();
-        if (!isInHouseAdShown)
+        if (!ShowInHouseAd())
         {
             // Once an in-house ad has been shown, whether by the 3 s timer or an earlier click,
             // Next leads to the level list instead of the next level.
@@ -416,8 +414,8 @@ public class WinDialog : Dialog<WinDialogContext>
         }
         else if (mGiftType == GiftType.Coin)
         {
-            // Ten times the 24 coins given for a first pass.
-            AddCoinsAnimation.AddCoins(240, adButton.transform.position, true);
+            // Ten times the coins given for a first pass.
+            AddCoinsAnimation.AddCoins(ConfigController.CoinsOnWinVideoReward, adButton.transform.position, true);
         }
 
         PlatformUtils.ReportRealTimeEvent("winpage_reward", "click", GetLogTag());
